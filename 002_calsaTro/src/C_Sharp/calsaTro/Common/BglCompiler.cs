@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace WelnoVex.Flightsim.Common
+{
+	/// <summary>
+	/// Runs the BGL compiler on an XML file and returns its output
+	/// </summary>
+	
+	public class BglCompiler
+	{
+		public string Compile(String compilerPath, String xmlfilename)
+		{
+			String path = compilerPath + "  ";
+
+			ProcessStartInfo startinfo = new ProcessStartInfo(path);
+			startinfo.Arguments = '"' + xmlfilename + '"'; 
+				
+			startinfo.UseShellExecute = false;
+			startinfo.CreateNoWindow = true;
+			startinfo.RedirectStandardOutput = true;
+			startinfo.RedirectStandardError = true;
+
+			System.Diagnostics.Process p = new System.Diagnostics.Process();
+		
+			p.StartInfo = startinfo;
+			p.Start();
+		
+			//get the output
+			StreamReader output		= p.StandardOutput;
+			StreamReader outerror	= p.StandardError;
+			String outstr			= "WelnoVex Scenery Design Engine Compiling\r\n";
+			outstr += "Using FSX BglComp....\r\n\r\n";
+			outstr += output.ReadToEnd() + "\r\n\r\n" + outerror.ReadToEnd();
+			outstr += "\r\n";
+
+			output.Close();
+			outerror.Close();
+			p.Close();
+			return outstr;
+		}
+
+
+	}
+}

@@ -1,0 +1,9 @@
+namespace WelnoVex.Flightsim.Scenery.SceneryObject
+{
+	public class ObjectDraw
+	{
+		public ObjectDraw()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace WelnoVex.Flightsim.Enumerations {
+    
+    public enum AltitudeUnits : int {
+        Meters = 0,
+        Feet = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace WelnoVex.Flightsim.Enumerations {
+    
+    public enum BoundaryAltitudeType : int {
+        UNKNOWN = 0,
+        AGL = 1,
+        MSL = 2,
+        UNLIMITED = 3
+    }
+}

@@ -1,0 +1,10 @@
+namespace WelnoVex.Flightsim.Enumerations {
+    public enum ImageComplexity : int {
+        VERY_SPARSE = 0,
+        SPARSE = 1,
+        NORMAL = 2,
+        DENSE = 3,
+        VERY_DENSE = 4,
+        EXTREMELY_DENSE = 5
+    }
+}

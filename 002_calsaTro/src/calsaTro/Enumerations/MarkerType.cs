@@ -1,0 +1,9 @@
+namespace WelnoVex.Flightsim.Enumerations {
+    
+    public enum MarkerType : int {
+        INNER = 0,
+        MIDDLE = 1,
+        OUTER = 2,
+        BACKCOURSE = 3
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelnoVex.Flightsim.Enumerations {
+    public enum Rotation : int {
+        CLOCKWISE = 0,
+        COUNTER_CLOCKWISE = 1
+    }
+}

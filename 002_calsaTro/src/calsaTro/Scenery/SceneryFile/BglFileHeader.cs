@@ -1,0 +1,6 @@
+namespace WelnoVex.Flightsim.Scenery.SceneryFile {
+    public struct BglFileHeader {
+        public short bglID, bglVersion;
+        public int sizeOfHeader, sectionCount;
+    }
+}

@@ -1,0 +1,3 @@
+namespace WelnoVex.Flightsim.Scenery.SceneryFile {
+    public delegate void DecompileLogHandler(string message);
+}

@@ -1,0 +1,5 @@
+using WelnoVex.Flightsim.Scenery.SceneryObject;
+
+namespace WelnoVex.Flightsim.Scenery.SceneryFile {
+    public delegate void SceneryObjectChangedHandler(SceneryBase sceneryObject, SceneryObjectChangedEventArgs e);
+}
