@@ -129,7 +129,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 			addOffset("sizeRoofY", 46, DataType.Word);
 			addOffset("textureIndexRoofY", 48, DataType.Word);
 
-			scale = BitConverter.ToSingle(this.data, 0);
+			scale = BitConverter.ToSingle(rawdata, 0);
 			roofType = (BuildingRoof) BitConverter.ToInt16(rawdata, 8);
 			sizeX.Meters = BitConverter.ToInt16(rawdata, 10);
 			sizeZ.Meters = BitConverter.ToInt16(rawdata, 12);

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
 
-namespace WelnoVex.Flightsim.Scenery.SceneryElement
+namespace WelnoVex.Flightsim.Scenery.SceneryObject
 {
 	public class SceneryObjectComparer: IComparer
 	{

@@ -7,7 +7,6 @@ using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Types;
 using WelnoVex.General;
-using WelnoVex.Flightsim.Scenery.ObjectPool;
 
 using Chilkat;
 

@@ -142,6 +142,26 @@ namespace WelnoVex.Flightsim.Common
             output.Append(name + "=\"" + value.ToString().ToUpper() + "\"\r\n");
         }
 		
+        public void Attribute(string name, string value)
+        {
+            Attribute(name, value, false);
+        }
+
+        public void Attribute(string name, double value)
+        {
+            Attribute(name, value, false);
+        }
+
+        public void Attribute(string name, double value, string format)
+        {
+            Attribute(name, value, format, false);
+        }
+
+        public void Attribute(string name, bool value)
+        {
+            Attribute(name, value, false);
+        }
+
 		public void CloseAttribute(string name, string value)
 		{
 			output.Append(name +"=\"" + value + "\">\r\n");

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Scenery;
 
 namespace WelnoVex.Flightsim.Scenery.SceneryObject
 {

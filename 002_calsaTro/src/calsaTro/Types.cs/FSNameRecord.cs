@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using WelnoVex.Flightsim.Interfaces;
 using WelnoVex.Flightsim.Common;
 using System.IO;
 

@@ -11,7 +11,7 @@ namespace WelnoVex.Flightsim.Common
         {
             return (angle.ToString("000.00 deg"));
         }
-        public static string Pad(object str, int padlen, string pad)
+        public static string Pad(this object str, int padlen, string pad)
         {
             string output   = string.Empty;
 

@@ -5,7 +5,6 @@ using Chilkat;
 
 using WelnoVex.General;
 using WelnoVex.Flightsim.Common;
-using WelnoVex.Flightsim.Interfaces;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryElement;
 using WelnoVex.Flightsim.Scenery.SceneryFile;

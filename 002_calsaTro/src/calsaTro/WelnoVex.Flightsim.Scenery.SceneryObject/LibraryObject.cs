@@ -4,7 +4,6 @@ using System.Xml;
 
 using WelnoVex.General;
 using WelnoVex.Flightsim.Common;
-using WelnoVex.Flightsim.Interfaces;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryElement;
 using WelnoVex.Flightsim.Scenery.SceneryFile;

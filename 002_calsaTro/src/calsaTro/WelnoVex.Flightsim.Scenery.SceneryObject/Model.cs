@@ -6,7 +6,6 @@ using Microsoft.VisualBasic;
 
 using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Enumerations;
-using WelnoVex.Flightsim.Interfaces;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using Chilkat;
 

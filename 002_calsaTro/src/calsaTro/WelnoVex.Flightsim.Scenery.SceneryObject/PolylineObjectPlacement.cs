@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Enumerations;
-using WelnoVex.Flightsim.Scenery.SceneryElement.Lib;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
 using ChilkatXml = Chilkat.Xml;

@@ -1,6 +1,4 @@
 using System;
-using CommonLib;
-using CommonLib.Source;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Types;
 

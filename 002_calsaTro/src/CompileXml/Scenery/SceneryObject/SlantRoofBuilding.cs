@@ -6,7 +6,6 @@ using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Types;
 using WelnoVex.Flightsim.Common;
-using WelnoVex.Flightsim.Utilities;
 
 namespace WelnoVex.Flightsim.Scenery.SceneryObject
 {

@@ -8,7 +8,6 @@ using Chilkat;
 
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Common;
-using WelnoVex.Flightsim.Collections;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
 

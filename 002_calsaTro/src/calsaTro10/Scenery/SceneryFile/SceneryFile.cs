@@ -17,6 +17,7 @@ using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Types;
 using WelnoVex.Flightsim;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
+using AirportRecord = WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord;
 
 using WelnoVex.Flightsim.Enumerations;
 

@@ -5,7 +5,7 @@ using System.ComponentModel;
 namespace WelnoVex.Flightsim.Scenery.SceneryObject
 {
     [Serializable]
-    public class FlatRoofBuilding : WelnoVex.Flightsim.Scenery.SceneryBase
+    public class FlatRoofBuilding : WelnoVex.Flightsim.Scenery.SceneryObject.SceneryBase
     {
         private double scale;
         private int bottomTexture;
@@ -28,7 +28,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
         private int textureIndexRoofZ;
         private WelnoVex.Flightsim.Enumerations.BuildingRoof roofType = WelnoVex.Flightsim.Enumerations.BuildingRoof.FLAT;
 
-        public FlatRoofBuilding(string objectName, byte[] rawdata, int offset, WelnoVex.Flightsim.Scenery.SceneryBase parent)
+        public FlatRoofBuilding(string objectName, byte[] rawdata, int offset, WelnoVex.Flightsim.Scenery.SceneryObject.SceneryBase parent)
         {
             this.parent = parent;
             this.offset = offset;
@@ -37,7 +37,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 Decompile(rawdata);
         }
 
-        public FlatRoofBuilding(string objectName,Xml xmlNode,WelnoVex.Flightsim.Scenery.SceneryBase parent)
+        public FlatRoofBuilding(string objectName,Xml xmlNode,WelnoVex.Flightsim.Scenery.SceneryObject.SceneryBase parent)
         {
             this.parent = parent;
             constructor(objectName);

@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using WelnoVex.Flightsim;
 using WelnoVex.Flightsim.Types;
 using WelnoVex.Flightsim.Common;
-using WelnoVex.Flightsim.Common.UI;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Chilkat;
 using WelnoVex.General;
 using WelnoVex.Flightsim.Enumerations;
-using WelnoVex.Flightsim.Scenery.Resource;
 using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Types;

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
-using CommonLib.Source;
 using WelnoVex.General;
 using WelnoVex.Flightsim.Enumerations;
-using WelnoVex.Flightsim.Scenery.Resource;
 using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Types;

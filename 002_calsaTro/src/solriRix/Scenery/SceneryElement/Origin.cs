@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Chilkat;
-using pellaRen;
 
 using WelnoVex.Flightsim.Scenery.SceneryObject;
 using WelnoVex.Flightsim.Scenery.SceneryFile;

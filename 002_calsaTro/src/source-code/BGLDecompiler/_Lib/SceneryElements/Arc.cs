@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Common=WelnoVex.Flightsim.Common;
 using SceneryObject=WelnoVex.Flightsim.Scenery.SceneryObject;
-using VSA=WelnoVex.Flightsim.Types.VisualSceneryAttributes;
 using Enum=WelnoVex.Flightsim.Enumerations;
 using ChilkatLib=Chilkat;
 

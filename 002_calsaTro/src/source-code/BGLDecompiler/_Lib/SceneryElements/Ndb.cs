@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Common=WelnoVex.Flightsim.Common;
-using VisualModel=WelnoVex.Flightsim.Scenery.SceneryElement.VisualModel.VisualModel;
-using VSA=WelnoVex.Flightsim.Types.VisualSceneryAttributes;
 using BitMath=WelnoVex.General.BitMath;
 using Enumeration=WelnoVex.Flightsim.Enumerations;
 using FSType=WelnoVex.Flightsim.Types;

@@ -118,7 +118,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 
 			count = xmlNode.NumChildren;
 
-			SceneryObject.SceneryObject so;
+			SceneryObject so;
 			Chilkat.Xml child;
 			for (int i = 0; i < count; i ++)
 			{
@@ -126,7 +126,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 				switch (child.Tag)
 				{
 					case "SceneryObject":
-						so = new SceneryObject.SceneryObject("Tower Object", child, this);
+						so = new SceneryObject("Tower Object", child, this);
 						break;
 					default:
 						throw new Exception("Unexpected Type: " + child.Tag + " Encountered");

@@ -3,7 +3,6 @@ using System.Xml;
 using System.ComponentModel;
 
 using WelnoVex.General;
-using WelnoVex.General.Collections;
 using WelnoVex.Flightsim.Common;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;

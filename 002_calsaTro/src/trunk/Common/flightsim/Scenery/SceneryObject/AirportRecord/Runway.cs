@@ -8,7 +8,6 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 	
 	using WelnoVex.Flightsim.Common;
 	using WelnoVex.Flightsim.Enumerations;
-	using WelnoVex.Flightsim.Scenery.SceneryClass;
 	using WelnoVex.Flightsim.Scenery.SceneryElement;
 	using WelnoVex.Flightsim.Scenery.SceneryFile;
 	using WelnoVex.Flightsim.Types;
