@@ -48,8 +48,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
         {
             set
             {
-                edge = (EdgeLightValue)BitMath.Unpack(value, 0, 1);
-                center = (RunwayLightType)BitMath.Unpack(value, 2, 3);
+                edge = (EdgeLightValue)(value & 3);
+                center = (RunwayLightType)(value >> 2 & 3);
                 centerRed = new Flags().Get(value, 4);
             }
         }

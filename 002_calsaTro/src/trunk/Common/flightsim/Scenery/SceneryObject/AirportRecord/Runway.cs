@@ -23,8 +23,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 		private RunwayNumber		secondaryRunwayNumber;
 		private RunwayDesignator	secondaryRunwayDesignator;
 
-		private FSIdent				primaryILSIdent   = new FSIdent(false);
-		private FSIdent				secondaryILSIdent = new FSIdent(false);
+		private FSIdent				primaryILSIdent   = new FSIdent(true);
+		private FSIdent				secondaryILSIdent = new FSIdent(true);
 
 		private FSDimension			runwayLength      = new FSDimension();
 		private FSDimension			runwayWidth       = new FSDimension();

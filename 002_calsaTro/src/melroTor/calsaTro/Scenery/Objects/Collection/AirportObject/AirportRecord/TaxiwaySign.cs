@@ -105,7 +105,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
             latitude.Decimal = refLatitude.Decimal + (latOffset / 111130.55555555556);
             longitude.Decimal = refLongitude.Decimal + (lonOffset /
                 (111319.44444444444 * Math.Cos(FSConvert.DegreesToRadians(latitude.Decimal))));
-            heading = BitConverter.ToUInt16(rawdata, 8) * 360 / 65536;
+            heading = BitConverter.ToUInt16(rawdata, 8) * 360.0 / 65536;
             size = (TaxiSignSize)rawdata[10];
             int bField = rawdata[11];	// the enumerations are not binary
             if (bField < 1) bField = 1;
