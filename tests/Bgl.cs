@@ -16,6 +16,7 @@ namespace Tests
             public int Type;
             public int Count;
             public byte[] Data;
+            public byte[][] Indexed;
         }
 
         /// <summary>Record: id (2 bytes), size (4 bytes, counting these 6), then the fields.</summary>
@@ -71,6 +72,12 @@ namespace Tests
             return new Section { Type = type, Count = count, Data = data.ToArray() };
         }
 
+        /// <summary>Boundary and geopol sections: after the subsection header, an (offset, size) pair for each record.</summary>
+        public static Section Indexed(int type, params byte[][] records)
+        {
+            return new Section { Type = type, Count = records.Length, Data = new byte[0], Indexed = records };
+        }
+
         public static string Write(string path, params Section[] sections)
         {
             int offset = 56 + 20 * sections.Length;
@@ -79,9 +86,21 @@ namespace Tests
             foreach (Section section in sections)
             {
                 int sectionOffset = offset + (int)bodies.Length;
-                byte[] pointer = Bytes(section.Type, 0, 1, sectionOffset, 16);
-                pointers.Write(pointer, 0, pointer.Length);
                 byte[] body = Bytes(section.Type, section.Count, sectionOffset + 16, section.Data.Length, section.Data);
+                int sectionSize = 16;
+                if (section.Indexed != null)
+                {
+                    sectionSize += 8 * section.Indexed.Length;
+                    byte[] records = new byte[0];
+                    foreach (byte[] record in section.Indexed)
+                    {
+                        body = Bytes(body, sectionOffset + sectionSize + records.Length, record.Length);
+                        records = Bytes(records, record);
+                    }
+                    body = Bytes(body, records);
+                }
+                byte[] pointer = Bytes(section.Type, 0, 1, sectionOffset, sectionSize);
+                pointers.Write(pointer, 0, pointer.Length);
                 bodies.Write(body, 0, body.Length);
             }
             byte[] header = Bytes((short)513, (short)6546, 56, 0, 0, 0, sections.Length, new byte[32]);

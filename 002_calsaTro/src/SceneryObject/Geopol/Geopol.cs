@@ -94,7 +94,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
             ushort packedword_1 = BitConverter.ToUInt16(rawdata, 6);
             vertexCount = (int)BitMath.Unpack(packedword_1, 0, 13);
             uint type = BitMath.Unpack(packedword_1, 14, 15);
-            if (type == 64)
+            if (type == 2)
             {
                 geopolType = GeopolType.BOUNDARY;
             }

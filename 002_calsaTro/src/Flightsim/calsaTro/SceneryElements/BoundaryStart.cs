@@ -72,6 +72,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
 		public override void Decompile(byte[] rawdata)
 		{
 			base.Decompile(rawdata);
+			longitude.Bgl = BitConverter.ToInt32(rawdata, 2);
+			latitude.Bgl = BitConverter.ToInt32(rawdata, 6);
 		}
 
 

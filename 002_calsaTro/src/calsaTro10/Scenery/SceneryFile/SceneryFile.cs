@@ -525,6 +525,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 			{
 				onProgressEvent(0, Header.sectionCount, i, "Sections");
 				SectionPointer currentSection = SectionPointers[i];
+				try
+				{
 				if (currentSection.SectionType == SceneryElementID.Boundary ||
 						currentSection.SectionType == SceneryElementID.Geopol)
 				{
@@ -533,6 +535,11 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 				else
 				{
 					processGeneralSection(currentSection);
+				}
+				}
+				catch (InvalidDataException ex)
+				{
+					onLogEntry(0, ex.Message);
 				}
 				sectionPointers.Add(currentSection);
 			}
@@ -1285,6 +1292,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 						xmlAirport.Include(xml);
 						break;
 
+					case SceneryObjectType.Ils:
 					case SceneryObjectType.Vor:
 						xmlVor.Include(xml);
 						break;
