@@ -936,6 +936,10 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 					}
 				default:
 					OnSceneryObjectError("**Unknown Type Found " + currentSection.SectionType.ToString(), null);
+					for (cnt = 0; cnt < currentSubSection.recordCount; cnt++)
+					{
+						p2 = processUnknown(p2, (int)currentSection.SectionType);
+					}
 					break;
 			}
 		}
