@@ -15,7 +15,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement{
   public class Leg : SceneryBase{
     Enumerations.LegType legType;
     Enumerations.AltitudeDescriptor altitudeDescriptor;
-    Enumerations.TurnDirection turnDirection;
+    Enumerations.TurnDirection turnDirection = Enumerations.TurnDirection.NOT_SET;
     Enumerations.CourseType courseType;
     Enumerations.LegBasis legBasis;
     bool flyOver;

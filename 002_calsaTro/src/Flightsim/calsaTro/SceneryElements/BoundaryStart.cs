@@ -88,6 +88,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
 			for (int i = 0; i < numAttributes; i++)
 			{
 				string attributeName = xmlNode.GetAttributeName(i);
+				if (attributeName.Substring(0, 3) == "sde") continue;
 				var	attribute	=	xmlNode.GetAttributeValue(i);
 
 				switch (attributeName)

@@ -286,6 +286,10 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 							current = ObjectFactory.New("Vor", node.Tag, node, this);
 							break;
 
+						case "Ils":
+							current = ObjectFactory.New("Ils", node.Tag, node, this);
+							break;
+
 						case "Ndb":
 							current = ObjectFactory.New("Ndb", node.Tag, node, this);
 							break;

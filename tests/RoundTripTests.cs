@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using WelnoVex.Flightsim.Enumerations;
+using WelnoVex.Flightsim.Scenery.SceneryFile;
+using WelnoVex.Flightsim.Scenery.SceneryObject;
+using Xunit;
+
+namespace Tests
+{
+    public class RoundTripTests
+    {
+        static readonly string schema = Path.Combine(Path.GetDirectoryName(new Uri(typeof(SceneryFile).Assembly.CodeBase).LocalPath), "bglcomp.xsd");
+
+        static string format(string xml)
+        {
+            return new WelnoVex.General.XMLFormat().Format(xml, 3);
+        }
+
+        static SceneryFile decompileAll(string folder)
+        {
+            string bgl = Bgl.Write(Path.Combine(folder, "all.bgl"),
+                AirportTests.AirportFile().Concat(NavaidTests.NavaidFile()).Concat(new[] { SceneryObjectTests.SceneryObjects() }).ToArray());
+            SceneryFile file = new SceneryFile(bgl, FileType.BGL);
+            file.Bgl2Xml(Path.Combine(folder, "all.xml"));
+            return file;
+        }
+
+        [Fact]
+        public void LoadsTheXmlItWroteBackToTheSameTree()
+        {
+            string folder = Files.NewFolder();
+            string first = decompileAll(folder).Code(FSVersion.FSX, FileType.XML);
+
+            SceneryFile loaded = new SceneryFile(Path.Combine(folder, "all.xml"), FileType.XML);
+            loaded.DecodeXmlFile(Path.Combine(folder, "all.xml"), schema);
+
+            Assert.Equal(format(first), format(loaded.Code(FSVersion.FSX, FileType.XML)));
+            Assert.Contains("<ExtrusionBridge", first);
+            string saved = loaded.SaveFSXML(loaded.Code(FSVersion.FSX, FileType.XML), folder + Path.DirectorySeparatorChar, "again", FileType.XML);
+            Assert.Equal(File.ReadAllText(Path.Combine(folder, "all.xml")), File.ReadAllText(saved));
+        }
+
+        [Fact]
+        public void SavesAZippedSdeFileThatLoadsBackToTheSameTree()
+        {
+            string folder = Files.NewFolder();
+            SceneryFile file = decompileAll(folder);
+            string sde = file.SaveFSXML(file.Code(FSVersion.FSX, FileType.SDE), folder + Path.DirectorySeparatorChar, "all", FileType.SDE);
+
+            Assert.DoesNotContain("<Airport", File.ReadAllText(sde));
+            SceneryFile loaded = new SceneryFile(sde, FileType.SDE);
+            loaded.DecodeXmlFile(sde, schema);
+
+            Assert.Equal(format(file.Code(FSVersion.FSX, FileType.XML)), format(loaded.Code(FSVersion.FSX, FileType.XML)));
+            Assert.Equal(file.Items.Select(i => i.InstanceID).OrderBy(i => i), loaded.Items.Select(i => i.InstanceID).OrderBy(i => i));
+        }
+
+        static SceneryBase read(string xml)
+        {
+            Chilkat.Xml node = new Chilkat.Xml();
+            node.LoadXml(xml);
+            return ObjectFactory.New(node.Tag, node.Tag, node, new SceneryFile());
+        }
+
+        [Fact]
+        public void ReadsUnitsAndEnumerationsAndRejectsUnknownAttributes()
+        {
+            string runway = read("<Runway lat=\"47.5\" lon=\"-122.3\" alt=\"100F\" surface=\"CONCRETE\" heading=\"340\" length=\"10000F\" width=\"0.05N\" " +
+                "number=\"34\" designator=\"LEFT\" patternAltitude=\"300M\" primaryTakeoff=\"YES\" primaryLanding=\"YES\" primaryPattern=\"RIGHT\" " +
+                "secondaryTakeoff=\"YES\" secondaryLanding=\"YES\" secondaryPattern=\"LEFT\"/>").Code(FSVersion.FSX, FileType.XML);
+
+            Assert.Contains("alt=\"30.48M\"", runway);
+            Assert.Contains("length=\"3048.0M\"", runway);
+            Assert.Contains("width=\"92.6M\"", runway);
+            Assert.Contains("patternAltitude=\"300.0M\"", runway);
+            Assert.Contains("surface=\"CONCRETE\"", runway);
+            Assert.Contains("primaryPattern=\"RIGHT\"", runway);
+            Assert.Throws<ArgumentException>(() => read("<Runway surface=\"PLASTIC\"/>"));
+            Exception unknown = Assert.Throws<Exception>(() => read("<Helipad colour=\"RED\"/>"));
+            Assert.Equal("Unknown attribute colour found", unknown.Message);
+        }
+    }
+}
