@@ -37,7 +37,7 @@ namespace WelnoVex.Flightsim.Scenery.Scanners
             onLogEntry(0, "Starting Default Scenery");
             //Load default scenery set
 
-            string[] files = Directory.GetFiles(fsPath + @"\scenery\", "AP*.bgl", searchOption);
+            string[] files = Directory.GetFiles(Path.Combine(fsPath, "scenery"), "AP*.bgl", searchOption);
             for (int i = 0; i < files.Length; i++)
             {
                 onProgressEvent(0, files.Length, i, "Default Scenery");
@@ -50,7 +50,7 @@ namespace WelnoVex.Flightsim.Scenery.Scanners
                 sceneryFile = null;
             }
             onLogEntry(0, "Starting Addon Scenery");
-            files = Directory.GetFiles(fsPath + @"\addon scenery\", "*.bgl", searchOption);
+            files = Directory.GetFiles(Path.Combine(fsPath, "addon scenery"), "*.bgl", searchOption);
             for (int i = 0; i < files.Length; i++)
             {
                 onProgressEvent(0, files.Length, i, "Addon Scenery");

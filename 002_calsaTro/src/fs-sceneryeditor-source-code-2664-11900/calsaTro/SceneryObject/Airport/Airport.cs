@@ -486,9 +486,9 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                     case AirportRecord.AirportElementID.Name:
                         airportName = FSConvert.ConvertBitString(BitConverter.ToString(rawdata, localPointer, subRecordSize - 6),true);
                         name = string.Format("{0} - {1}", icao.ID, airportName);
-                        addOffset("nameID", 56, DataType.Word);
-                        addOffset("nameLength", 58, DataType.DWord);
-                        addOffset("airportName", 62, DataType.String, ByteArray.Get(rawdata, 62, subRecordSize - 6));
+                        addOffset("nameID", localPointer - 6, DataType.Word);
+                        addOffset("nameLength", localPointer - 4, DataType.DWord);
+                        addOffset("airportName", localPointer, DataType.String, ByteArray.Get(rawdata, localPointer, subRecordSize - 6));
                         break;
 
                     case AirportRecord.AirportElementID.Runway:
