@@ -12,7 +12,7 @@ namespace WelnoVex.Flightsim.Common
 	{
 		public string Compile(String compilerPath, String xmlfilename)
 		{
-			String path = compilerPath + "  ";
+			String path = compilerPath;
 
 			ProcessStartInfo startinfo = new ProcessStartInfo(path);
 			startinfo.Arguments = '"' + xmlfilename + '"'; 

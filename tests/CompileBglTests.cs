@@ -1,0 +1,35 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using WelnoVex.Flightsim.Scenery.SceneryFile;
+using Xunit;
+
+namespace Tests
+{
+    public class CompileBglTests
+    {
+        static readonly string compiler = Path.Combine(Path.GetDirectoryName(new Uri(typeof(CompileBglTests).Assembly.CodeBase).LocalPath), "BglComp.exe");
+
+        [Fact]
+        public void SavesTheXmlAndReturnsTheCompilersOutput()
+        {
+            string folder = Files.NewFolder() + Path.DirectorySeparatorChar;
+
+            string output = new SceneryFile().CompileBgl(compiler, folder, "<Marker lat=\"47.5\" lon=\"-122.3\" alt=\"0.0M\" type=\"OUTER\" heading=\"0\" ident=\"OM\"/>", "a/b");
+
+            Assert.StartsWith("WelnoVex Scenery Design Engine Compiling", output);
+            Assert.Contains("  Marker lat=\"47.5\" lon=\"-122.3\"", output);
+            Assert.Contains("1 element(s) read", output);
+            string saved = File.ReadAllText(folder + "a_b.xml");
+            Assert.Contains("<FSData version=\"9.0\"", saved);
+            Assert.Contains("   <Marker lat=\"47.5\"", saved);
+        }
+
+        [Fact]
+        public void ACompilerThatDoesNotExistIsReported()
+        {
+            Assert.Throws<Win32Exception>(() =>
+                new SceneryFile().CompileBgl(Path.Combine(Files.NewFolder(), "BglComp.exe"), Files.NewFolder() + Path.DirectorySeparatorChar, "<Marker/>", "x"));
+        }
+    }
+}
