@@ -216,7 +216,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 			children.Add(MetaDataFactory.New(SceneryObjectType.ExtrusionBridge, 0, -1));
 			children.Add(MetaDataFactory.New(SceneryObjectType.ModelData, 0, -1));
 			children.Add(MetaDataFactory.New(SceneryObjectType.SceneryObject, 0, -1));
-			treeOrder = "ExclusionRectangle,Airport,Marker,Vor,Ndb,Boundary,Waypoint,Geopol,ExtrusionBridge,";
+			treeOrder = "ExclusionRectangle,Airport,Marker,Vor,Ils,Ndb,Boundary,Waypoint,Geopol,ExtrusionBridge,";
 			treeOrder += "ModelData,SceneryObject,AttachedObject,BiasXYZ,Beacon,Effect,FlatRoofBuilding,RidgeRoofBuilding,GenericBuilding,";
 			treeOrder += "PeakedRoofBuilding,SlantRoofBuilding,PyramidalBuilding,MultiSidedBuilding,LibraryObject,Trigger,Windsock";
 		}
