@@ -36,7 +36,7 @@ namespace WelnoVex.General
             }
             catch (Exception ex)
             {
-                return string.Format("{0}: could not check for updates ({1}){2}", current, ex.Message, Environment.NewLine);
+                return string.Format("{0}: could not be checked ({1}){2}", current, ex.Message, Environment.NewLine);
             }
             Version newest = new Version(lines[0].Trim());
             if (newest > new Version(major, minor))
