@@ -70,51 +70,38 @@ namespace Tests
             };
         }
 
-        static XElement decompile(params Bgl.Section[] sections)
-        {
-            string folder = Files.NewFolder();
-            string bgl = Bgl.Write(Path.Combine(folder, "airport.bgl"), sections);
-            new SceneryFile(bgl, FileType.BGL).Bgl2Xml(Path.Combine(folder, "airport.xml"));
-            return XDocument.Load(Path.Combine(folder, "airport.xml")).Root;
-        }
-
-        static string attributes(XElement element)
-        {
-            return string.Join(" ", element.Attributes().Select(a => a.Name + "=" + a.Value));
-        }
-
         [Fact]
         public void DecompilesEveryAirportRecordToXml()
         {
-            XElement airport = decompile(AirportFile()).Element("Airport");
+            XElement airport = Files.Decompile(AirportFile()).Element("Airport");
 
             Assert.Equal("region=North America country=United States state=Washington city=Seattle name=Seattle Tacoma " +
-                "lat=47.4489999935031 lon=-122.309000194073 alt=131.978M trafficScalar=0.25 airportTestRadius=5000.0M ident=KSEA", attributes(airport));
-            Assert.Equal("lat=47.4489999935031 lon=-122.309000194073 alt=131.978M", attributes(airport.Element("Tower")));
+                "lat=47.4489999935031 lon=-122.309000194073 alt=131.978M trafficScalar=0.25 airportTestRadius=5000.0M ident=KSEA", Files.Attributes(airport));
+            Assert.Equal("lat=47.4489999935031 lon=-122.309000194073 alt=131.978M", Files.Attributes(airport.Element("Tower")));
             Assert.Equal("{d335355e-0a82-43e6-9dca-897f8c965168}", (string)airport.Element("Tower").Element("SceneryObject").Element("LibraryObject").Attribute("name"));
             Assert.Equal(new[] { "type=100 availability=YES", "type=JETA availability=PRIOR_REQUEST" },
-                airport.Element("Services").Elements("Fuel").Select(attributes));
+                airport.Element("Services").Elements("Fuel").Select(Files.Attributes));
             Assert.Equal("TRUE", (string)airport.Element("DeleteAirport").Attribute("deleteAllJetways"));
 
             XElement runway = airport.Element("Runway");
             Assert.Equal("lat=47.4500001221895 lon=-122.300000041723 alt=130.0M surface=ASPHALT heading=340 length=3000.0M width=45.0M " +
                 "number=34 designator=RIGHT patternAltitude=300.0M primaryTakeoff=NO primaryLanding=NO primaryPattern=LEFT " +
-                "secondaryTakeoff=NO secondaryLanding=NO secondaryPattern=LEFT", attributes(runway));
+                "secondaryTakeoff=NO secondaryLanding=NO secondaryPattern=LEFT", Files.Attributes(runway));
             Assert.Equal("TRUE TRUE FALSE", string.Join(" ", new[] { "edges", "threshold", "fixedDistance" }.Select(a => (string)runway.Element("Markings").Attribute(a))));
-            Assert.Equal("center=HIGH edge=MEDIUM centerRed=TRUE", attributes(runway.Element("Lights")));
-            Assert.Equal("end=PRIMARY length=150.0M width=45.0M surface=ASPHALT", attributes(runway.Element("OffsetThreshold")));
-            Assert.Equal("end=SECONDARY length=60.0M width=50.0M surface=GRASS", attributes(runway.Element("BlastPad")));
-            Assert.Equal("end=PRIMARY length=90.0M width=45.0M surface=WATER", attributes(runway.Element("Overrun")));
-            Assert.Equal("end=PRIMARY system=ALSF2 strobes=2 reil=TRUE touchdown=FALSE endLights=TRUE", attributes(runway.Element("ApproachLights")));
-            Assert.Equal("end=PRIMARY side=LEFT type=PAPI4 biasX=12.0M biasZ=300.0M spacing=9.0M pitch=3.0", attributes(runway.Element("Vasi")));
+            Assert.Equal("center=HIGH edge=MEDIUM centerRed=TRUE", Files.Attributes(runway.Element("Lights")));
+            Assert.Equal("end=PRIMARY length=150.0M width=45.0M surface=ASPHALT", Files.Attributes(runway.Element("OffsetThreshold")));
+            Assert.Equal("end=SECONDARY length=60.0M width=50.0M surface=GRASS", Files.Attributes(runway.Element("BlastPad")));
+            Assert.Equal("end=PRIMARY length=90.0M width=45.0M surface=WATER", Files.Attributes(runway.Element("Overrun")));
+            Assert.Equal("end=PRIMARY system=ALSF2 strobes=2 reil=TRUE touchdown=FALSE endLights=TRUE", Files.Attributes(runway.Element("ApproachLights")));
+            Assert.Equal("end=PRIMARY side=LEFT type=PAPI4 biasX=12.0M biasZ=300.0M spacing=9.0M pitch=3.0", Files.Attributes(runway.Element("Vasi")));
             Assert.Equal(new[] { "ISEA PRIMARY", "IBEJ SECONDARY" }, runway.Elements("Ils").Select(i => i.Attribute("ident").Value + " " + i.Attribute("end").Value));
 
             Assert.Equal("surface=ASPHALT heading=90 length=20.0M width=21.0M type=H closed=TRUE transparent=FALSE",
-                attributes(airport.Element("Helipad")).Substring(attributes(airport.Element("Helipad")).IndexOf("surface")));
-            Assert.Equal("type=RUNWAY lat=47.4299998953938 lon=-122.301000058651 alt=130.0M heading=340 number=34 designator=RIGHT", attributes(airport.Element("Start")));
-            Assert.Equal("frequency=119.9000 type=TOWER name=SEATTLE TOWER", attributes(airport.Element("Com")));
+                Files.Attributes(airport.Element("Helipad")).Substring(Files.Attributes(airport.Element("Helipad")).IndexOf("surface")));
+            Assert.Equal("type=RUNWAY lat=47.4299998953938 lon=-122.301000058651 alt=130.0M heading=340 number=34 designator=RIGHT", Files.Attributes(airport.Element("Start")));
+            Assert.Equal("frequency=119.9000 type=TOWER name=SEATTLE TOWER", Files.Attributes(airport.Element("Com")));
             XElement apron = airport.Element("Aprons").Element("Apron");
-            Assert.Equal("surface=ASPHALT drawSurface=TRUE drawDetail=FALSE", attributes(apron));
+            Assert.Equal("surface=ASPHALT drawSurface=TRUE drawDetail=FALSE", Files.Attributes(apron));
             Assert.Equal(3, apron.Elements("Vertex").Count());
             Assert.Equal(3, airport.Element("ApronEdgeLights").Element("EdgeLights").Elements("Vertex").Count());
             Assert.Equal(new[] { "0 NORMAL FORWARD", "1 HOLD_SHORT REVERSE" },
@@ -124,19 +111,19 @@ namespace Tests
             Assert.Equal("1", (string)airport.Elements("TaxiwayParking").First().Attribute("teeOffset1"));
             Assert.Equal(new[] { "A", "B1" }, airport.Elements("TaxiName").Select(n => n.Attribute("name").Value));
             Assert.Equal("type=RUNWAY start=0 end=1 width=23.0M weightLimit=100000 surface=ASPHALT number=01 designator=NONE centerLine=TRUE leftEdge=DASHED",
-                attributes(airport.Element("TaxiwayPath")));
+                Files.Attributes(airport.Element("TaxiwayPath")));
 
             XElement approach = airport.Element("Approach");
-            Assert.Equal("type=VORDME runway=34 designator=RIGHT suffix=A gpsOverlay=FALSE fixType=VOR fixRegion=K1 fixIdent=SEA altitude=600.0M heading=340 missedAltitude=900.0M", attributes(approach));
+            Assert.Equal("type=VORDME runway=34 designator=RIGHT suffix=A gpsOverlay=FALSE fixType=VOR fixRegion=K1 fixIdent=SEA altitude=600.0M heading=340 missedAltitude=900.0M", Files.Attributes(approach));
             Assert.Equal("CF34R", (string)approach.Element("ApproachLegs").Element("Leg").Attribute("fixIdent"));
             Assert.Equal("MAP34", (string)approach.Element("MissedApproachLegs").Element("Leg").Attribute("fixIdent"));
             XElement transition = approach.Element("Transition");
-            Assert.Equal("transitionType=FULL fixType=TERMINAL_NDB fixRegion=K1 fixIdent=HUMPP altitude=1200.0M", attributes(transition));
+            Assert.Equal("transitionType=FULL fixType=TERMINAL_NDB fixRegion=K1 fixIdent=HUMPP altitude=1200.0M", Files.Attributes(transition));
             Assert.Equal("10", (string)transition.Element("TransitionLegs").Element("Leg").Attribute("magneticCourse"));
 
             Assert.Equal(2, airport.Element("BlastFence").Elements("Vertex").Count());
             Assert.Equal("{11111111-2222-3333-4444-555555555555}", (string)airport.Element("BoundaryFence").Attribute("profile"));
-            Assert.Equal("gateName=E_PARKING parkingNumber=12", attributes(airport.Element("Jetway")));
+            Assert.Equal("gateName=E_PARKING parkingNumber=12", Files.Attributes(airport.Element("Jetway")));
             Assert.NotNull(airport.Element("Jetway").Element("SceneryObject").Element("LibraryObject"));
             Assert.Equal("HUMPP", (string)airport.Element("Waypoint").Attribute("waypointIdent"));
             Assert.Equal("SE", (string)airport.Element("Ndb").Attribute("ident"));
@@ -146,7 +133,7 @@ namespace Tests
         [Fact]
         public void ReadsFs9AirportRecordsWithoutTrafficScalar()
         {
-            XElement airport = decompile(Bgl.General(0x03, 1, Records.Airport(0x03, "KBFI", 47.53, -122.3, 5f, Bgl.Record(0x19, "Boeing Field")))).Element("Airport");
+            XElement airport = Files.Decompile(Bgl.General(0x03, 1, Records.Airport(0x03, "KBFI", 47.53, -122.3, 5f, Bgl.Record(0x19, "Boeing Field")))).Element("Airport");
 
             Assert.Equal("Boeing Field", (string)airport.Attribute("name"));
             Assert.Equal("0.7", (string)airport.Attribute("trafficScalar"));

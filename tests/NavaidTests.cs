@@ -53,48 +53,35 @@ namespace Tests
             };
         }
 
-        static XElement decompile(params Bgl.Section[] sections)
-        {
-            string folder = Files.NewFolder();
-            string bgl = Bgl.Write(Path.Combine(folder, "navaids.bgl"), sections);
-            new SceneryFile(bgl, FileType.BGL).Bgl2Xml(Path.Combine(folder, "navaids.xml"));
-            return XDocument.Load(Path.Combine(folder, "navaids.xml")).Root;
-        }
-
-        static string attributes(XElement element)
-        {
-            return string.Join(" ", element.Attributes().Select(a => a.Name + "=" + a.Value));
-        }
-
         [Fact]
         public void DecompilesNavaidsAndAreasToXml()
         {
-            XElement root = decompile(NavaidFile());
+            XElement root = Files.Decompile(NavaidFile());
 
             XElement vor = root.Element("Vor");
-            Assert.Equal("dme=TRUE dmeOnly=FALSE lat=47.4299998953938 lon=-122.310000211 alt=130.0M type=HIGH frequency=110.900 range=30000.0M magvar=-18 ident=SEA name=SEATTLE", attributes(vor));
+            Assert.Equal("dme=TRUE dmeOnly=FALSE lat=47.4299998953938 lon=-122.310000211 alt=130.0M type=HIGH frequency=110.900 range=30000.0M magvar=-18 ident=SEA name=SEATTLE", Files.Attributes(vor));
             Assert.Equal("50000.0M", (string)vor.Element("Dme").Attribute("range"));
             XElement ils = root.Element("Ils");
             Assert.Equal("IXYZ 160 4.5", ils.Attribute("ident").Value + " " + ils.Attribute("heading").Value + " " + ils.Attribute("width").Value);
-            Assert.Equal("alt=140.0M pitch=3 range=18520.0M", attributes(ils.Element("GlideSlope")).Substring(attributes(ils.Element("GlideSlope")).IndexOf("alt")));
-            Assert.Equal("lat=47.4999998509884 lon=-122.34999999404 alt=120.0M type=MH frequency=0350.00 range=20000.0M magvar=-18 region=K1 ident=BF name=BOEING", attributes(root.Element("Ndb")));
-            Assert.Equal("region=K1 ident=OM lat=47.380000166595 lon=-122.280000150204 alt=100.0M type=OUTER heading=180.705882352941", attributes(root.Element("Marker")));
+            Assert.Equal("alt=140.0M pitch=3 range=18520.0M", Files.Attributes(ils.Element("GlideSlope")).Substring(Files.Attributes(ils.Element("GlideSlope")).IndexOf("alt")));
+            Assert.Equal("lat=47.4999998509884 lon=-122.34999999404 alt=120.0M type=MH frequency=0350.00 range=20000.0M magvar=-18 region=K1 ident=BF name=BOEING", Files.Attributes(root.Element("Ndb")));
+            Assert.Equal("region=K1 ident=OM lat=47.380000166595 lon=-122.280000150204 alt=100.0M type=OUTER heading=180.705882352941", Files.Attributes(root.Element("Marker")));
 
             XElement waypoint = root.Element("Waypoint");
             Assert.Equal("NAMED K1 ALPSE", waypoint.Attribute("waypointType").Value + " " + waypoint.Attribute("waypointRegion").Value + " " + waypoint.Attribute("waypointIdent").Value);
             XElement route = waypoint.Element("Route");
-            Assert.Equal("routeType=VICTOR name=V495", attributes(route));
-            Assert.Equal("waypointType=VOR waypointRegion=K1 waypointIdent=SEA altitudeMinimum=1500.0M", attributes(route.Element("Next")));
-            Assert.Equal("waypointType=VOR waypointRegion=K1 waypointIdent=HQM altitudeMinimum=1800.0M", attributes(route.Element("Previous")));
+            Assert.Equal("routeType=VICTOR name=V495", Files.Attributes(route));
+            Assert.Equal("waypointType=VOR waypointRegion=K1 waypointIdent=SEA altitudeMinimum=1500.0M", Files.Attributes(route.Element("Next")));
+            Assert.Equal("waypointType=VOR waypointRegion=K1 waypointIdent=HQM altitudeMinimum=1800.0M", Files.Attributes(route.Element("Previous")));
 
             XElement boundary = root.Element("Boundary");
-            Assert.Equal("type=CLASS_C name=Seattle Class C", attributes(boundary));
+            Assert.Equal("type=CLASS_C name=Seattle Class C", Files.Attributes(boundary));
             Assert.Equal(new[] { "BoundaryStart", "Line", "Arc", "Origin", "Circle" }, boundary.Elements().Select(e => e.Name.LocalName));
-            Assert.Equal("lat=N47 17.999996 lon=W122 29.999991 minimumAltitudeType=MSL altitudeMinimum=0.0M maximumAltitudeType=MSL altitudeMaximum=3048.0M", attributes(boundary.Element("BoundaryStart")));
-            Assert.Equal("lat=N47 17.999996 lon=W122 05.999987", attributes(boundary.Element("Line")));
-            Assert.Equal("type=CLOCKWISE index=2 lat=N47 42.000006 lon=W122 05.999987", attributes(boundary.Element("Arc")));
-            Assert.Equal("lat=N47 29.999991 lon=W122 18.000003", attributes(boundary.Element("Origin")));
-            Assert.Equal("index=4 radius=9260 minimumAltitudeType=MSL altitudeMinimum=0.0M maximumAltitudeType=MSL altitudeMaximum=3048.0M", attributes(boundary.Element("Circle")));
+            Assert.Equal("lat=N47 17.999996 lon=W122 29.999991 minimumAltitudeType=MSL altitudeMinimum=0.0M maximumAltitudeType=MSL altitudeMaximum=3048.0M", Files.Attributes(boundary.Element("BoundaryStart")));
+            Assert.Equal("lat=N47 17.999996 lon=W122 05.999987", Files.Attributes(boundary.Element("Line")));
+            Assert.Equal("type=CLOCKWISE index=2 lat=N47 42.000006 lon=W122 05.999987", Files.Attributes(boundary.Element("Arc")));
+            Assert.Equal("lat=N47 29.999991 lon=W122 18.000003", Files.Attributes(boundary.Element("Origin")));
+            Assert.Equal("index=4 radius=9260 minimumAltitudeType=MSL altitudeMinimum=0.0M maximumAltitudeType=MSL altitudeMaximum=3048.0M", Files.Attributes(boundary.Element("Circle")));
 
             XElement geopol = root.Element("Geopol");
             Assert.Equal("BOUNDARY", (string)geopol.Attribute("type"));
@@ -103,13 +90,13 @@ namespace Tests
             XElement exclusion = root.Element("ExclusionRectangle");
             Assert.Equal("47.4000000581145 47.4999998509884 TRUE TRUE FALSE", string.Join(" ",
                 new[] { "latitudeMinimum", "latitudeMaximum", "excludeBeaconObjects", "excludeLibraryObjects", "excludeAllObjects" }.Select(a => exclusion.Attribute(a).Value)));
-            Assert.Equal("sourceFile=d335355e-0a82-43e6-9dca-897f8c965168 fileOffset=0", attributes(root.Element("ModelData")));
+            Assert.Equal("sourceFile=d335355e-0a82-43e6-9dca-897f8c965168 fileOffset=0", Files.Attributes(root.Element("ModelData")));
         }
 
         [Fact]
         public void DecodesIdentsRegionsFrequenciesAndAltitudes()
         {
-            XElement root = decompile(
+            XElement root = Files.Decompile(
                 Bgl.General(0x13, 1, Bgl.Record(0x13, (byte)2, (byte)0x30, Bgl.Longitude(-122), Bgl.Latitude(47), 1234567,
                     113850000, 1000f, 0f, Bgl.Ident("ZZ9", 5), Bgl.Ident("UU", 0), Bgl.Record(0x19, "FAR"))),
                 Bgl.General(0x17, 1, Bgl.Record(0x17, (short)3, 415500, Bgl.Longitude(-122), Bgl.Latitude(47), -5000, 0f, 0f,

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using WelnoVex.Flightsim.Scenery.SceneryFile;
 
 namespace Tests
 {
@@ -108,6 +111,20 @@ namespace Tests
 
     public static class Files
     {
+        /// <summary>Writes the sections to a BGL file, runs it through SceneryFile.Bgl2Xml and returns the FSData root.</summary>
+        public static XElement Decompile(params Bgl.Section[] sections)
+        {
+            string folder = NewFolder();
+            string bgl = Bgl.Write(Path.Combine(folder, "scenery.bgl"), sections);
+            new SceneryFile(bgl, FileType.BGL).Bgl2Xml(Path.Combine(folder, "scenery.xml"));
+            return XDocument.Load(Path.Combine(folder, "scenery.xml")).Root;
+        }
+
+        public static string Attributes(XElement element)
+        {
+            return string.Join(" ", element.Attributes().Select(a => a.Name + "=" + a.Value));
+        }
+
         public static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "calsaTro-tests", Guid.NewGuid().ToString("N"));

@@ -71,67 +71,37 @@ namespace Tests
             return Bgl.General(0x25, records.Length + more.Length, records.Concat(more).ToArray());
         }
 
-        static XElement decompile(params Bgl.Section[] sections)
-        {
-            string folder = Files.NewFolder();
-            string bgl = Bgl.Write(Path.Combine(folder, "objects.bgl"), sections);
-            new SceneryFile(bgl, FileType.BGL).Bgl2Xml(Path.Combine(folder, "objects.xml"));
-            return XDocument.Load(Path.Combine(folder, "objects.xml")).Root;
-        }
-
-        static string attributes(XElement element)
-        {
-            return string.Join(" ", element.Attributes().Select(a => a.Name + "=" + a.Value));
-        }
-
         [Fact]
         public void DecompilesSceneryObjectsToXml()
         {
-            XElement[] objects = decompile(SceneryObjects()).Elements("SceneryObject").ToArray();
+            XElement[] objects = Files.Decompile(SceneryObjects()).Elements("SceneryObject").ToArray();
 
             Assert.Equal(12, objects.Length);
-            Assert.Equal("lat=47.1000000089407 lon=-122.099999785423 alt=10.0M altitudeIsAgl=TRUE pitch=0 bank=0 heading=90 imageComplexity=NORMAL", attributes(objects[0]));
-            Assert.Equal("name={d335355e-0a82-43e6-9dca-897f8c965168} scale=1.50", attributes(objects[0].Element("LibraryObject")));
+            Assert.Equal("lat=47.1000000089407 lon=-122.099999785423 alt=10.0M altitudeIsAgl=TRUE pitch=0 bank=0 heading=90 imageComplexity=NORMAL", Files.Attributes(objects[0]));
+            Assert.Equal("name={d335355e-0a82-43e6-9dca-897f8c965168} scale=1.50", Files.Attributes(objects[0].Element("LibraryObject")));
             XElement attached = objects[0].Element("AttachedObject");
-            Assert.Equal("attachpointName=attachpt_light instanceId={aaaaaaaa-bbbb-cccc-dddd-eeeeeeeeeeee}", attributes(attached));
-            Assert.Equal("randomness=PURE_RANDOM probability=0.25", attributes(attached.Element("RandomAttach")));
+            Assert.Equal("attachpointName=attachpt_light instanceId={aaaaaaaa-bbbb-cccc-dddd-eeeeeeeeeeee}", Files.Attributes(attached));
+            Assert.Equal("randomness=PURE_RANDOM probability=0.25", Files.Attributes(attached.Element("RandomAttach")));
             Assert.Equal("2.00", (string)attached.Element("LibraryObject").Attribute("scale"));
-            Assert.Equal(new[] { "RectangularBuilding", "RectangularBuilding", "RectangularBuilding", "RectangularBuilding", "PyramidalBuilding", "MultiSidedBuilding" },
-                objects.Skip(1).Take(6).Select(o => o.Element("GenericBuilding").Elements().Single().Name.LocalName));
-            Assert.Equal("effectName=fx_beacon effectParams=COLOR=1", attributes(objects[7].Element("Effect")));
-            Assert.Equal("type=MILITARY baseType=AIRPORT", attributes(objects[8].Element("Beacon")));
+            Assert.Equal(new[] { "RectangularBuilding FLAT", "RectangularBuilding RIDGE", "RectangularBuilding PEAKED", "RectangularBuilding SLANT", "PyramidalBuilding ", "MultiSidedBuilding " },
+                objects.Skip(1).Take(6).Select(o => o.Element("GenericBuilding").Elements().Single()).Select(b => b.Name.LocalName + " " + (string)b.Attribute("roofType")));
+            Assert.All(objects.Skip(1).Take(6), o => Assert.Equal("0.5", (string)o.Element("GenericBuilding").Attribute("scale")));
+            Assert.Equal("effectName=fx_beacon effectParams=COLOR=1", Files.Attributes(objects[7].Element("Effect")));
+            Assert.Equal("type=MILITARY baseType=AIRPORT", Files.Attributes(objects[8].Element("Beacon")));
             XElement windsock = objects[9].Element("Windsock");
-            Assert.Equal("poleHeight=6.0M sockLength=3.0M lighted=TRUE", attributes(windsock));
-            Assert.Equal("red=60 green=50 blue=40", attributes(windsock.Element("SockColor")));
-            Assert.Equal("type=REFUEL_REPAIR triggerHeight=2.0M", attributes(objects[10].Element("Trigger")));
-            Assert.Equal("type=100 availability=YES", attributes(objects[10].Element("Trigger").Element("Fuel")));
-            Assert.Equal("type=WEATHER triggerHeight=3.0M", attributes(objects[11].Element("Trigger")));
-            Assert.Equal("type=RIDGE_LIFT heading=90 scalar=0.5", attributes(objects[11].Element("Trigger").Element("TriggerWeatherData")));
-            Assert.Equal("biasX=-5.0M biasZ=5.0M", attributes(objects[11].Element("Trigger").Element("Vertex")));
-        }
-
-        [Theory]
-        [InlineData(4, "RectangularBuilding", "FLAT")]
-        [InlineData(6, "RectangularBuilding", "RIDGE")]
-        [InlineData(7, "RectangularBuilding", "PEAKED")]
-        [InlineData(8, "RectangularBuilding", "SLANT")]
-        [InlineData(9, "PyramidalBuilding", null)]
-        [InlineData(10, "MultiSidedBuilding", null)]
-        public void ReadsEachRoofType(int roofType, string element, string roof)
-        {
-            XElement generic = decompile(Bgl.General(0x25, 1, Records.SceneryObject(10, 47.2, -122.2, building(roofType))))
-                .Element("SceneryObject").Element("GenericBuilding");
-
-            Assert.Equal("0.5", (string)generic.Attribute("scale"));
-            XElement shape = Assert.Single(generic.Elements());
-            Assert.Equal(element, shape.Name.LocalName);
-            Assert.Equal(roof, (string)shape.Attribute("roofType"));
+            Assert.Equal("poleHeight=6.0M sockLength=3.0M lighted=TRUE", Files.Attributes(windsock));
+            Assert.Equal("red=60 green=50 blue=40", Files.Attributes(windsock.Element("SockColor")));
+            Assert.Equal("type=REFUEL_REPAIR triggerHeight=2.0M", Files.Attributes(objects[10].Element("Trigger")));
+            Assert.Equal("type=100 availability=YES", Files.Attributes(objects[10].Element("Trigger").Element("Fuel")));
+            Assert.Equal("type=WEATHER triggerHeight=3.0M", Files.Attributes(objects[11].Element("Trigger")));
+            Assert.Equal("type=RIDGE_LIFT heading=90 scalar=0.5", Files.Attributes(objects[11].Element("Trigger").Element("TriggerWeatherData")));
+            Assert.Equal("biasX=-5.0M biasZ=5.0M", Files.Attributes(objects[11].Element("Trigger").Element("Vertex")));
         }
 
         [Fact]
         public void ReadsLibraryObjectsWithAndWithoutAnAttachedEffect()
         {
-            XElement[] objects = decompile(Bgl.General(0x25, 2,
+            XElement[] objects = Files.Decompile(Bgl.General(0x25, 2,
                 Bgl.Bytes(Records.LibraryObject(47.1, -122.1), Attached(0, 13, Effect("fx_smoke", ""))),
                 Records.LibraryObject(47.1, -122.1))).Elements("SceneryObject").ToArray();
 
@@ -151,10 +121,10 @@ namespace Tests
                 Bgl.Bytes((byte)1, (byte)0, (short)0, Bgl.Longitude(-122.300), Bgl.Latitude(47.440)),
                 Bgl.Bytes((byte)1, (byte)0, (short)0, Bgl.Longitude(-122.290), Bgl.Latitude(47.450)));
 
-            XElement root = decompile(Bgl.General(0x03, 1, Records.Airport(0x3C, "KSEA", 47.449, -122.309, 0, points)), Bgl.General(0x25, 1, group));
+            XElement root = Files.Decompile(Bgl.General(0x03, 1, Records.Airport(0x3C, "KSEA", 47.449, -122.309, 0, points)), Bgl.General(0x25, 1, group));
 
             Assert.Equal("lat=N47 26.700009 lon=W122 17.699997 heading=180 label=B2 size=SIZE1 justification=RIGHT",
-                attributes(root.Element("Airport").Element("TaxiwaySign")));
+                Files.Attributes(root.Element("Airport").Element("TaxiwaySign")));
         }
     
         [Fact]
