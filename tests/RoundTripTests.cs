@@ -17,10 +17,10 @@ namespace Tests
             return new WelnoVex.General.XMLFormat().Format(xml, 3);
         }
 
-        static SceneryFile decompileAll(string folder)
+        static SceneryFile decompileAll(string folder, params Bgl.Section[] more)
         {
             string bgl = Bgl.Write(Path.Combine(folder, "all.bgl"),
-                AirportTests.AirportFile().Concat(NavaidTests.NavaidFile()).Concat(new[] { SceneryObjectTests.SceneryObjects() }).ToArray());
+                AirportTests.AirportFile().Concat(NavaidTests.NavaidFile()).Concat(new[] { SceneryObjectTests.SceneryObjects() }).Concat(more).ToArray());
             SceneryFile file = new SceneryFile(bgl, FileType.BGL);
             file.Bgl2Xml(Path.Combine(folder, "all.xml"));
             return file;
@@ -45,7 +45,9 @@ namespace Tests
         public void SavesAZippedSdeFileThatLoadsBackToTheSameTree()
         {
             string folder = Files.NewFolder();
-            SceneryFile file = decompileAll(folder);
+            SceneryFile file = decompileAll(folder,
+                Bgl.General(0x03, 1, Records.Airport(0x3C, "KXYZ", 47.5, -122.2, 10f, Bgl.Record(0x19, "X&Y Test Field"))));
+            Assert.Contains("sdeName=\"KXYZ - X&amp;Y Test Field\"", file.Items.OfType<Airport>().Single(a => a.Name.StartsWith("KXYZ")).DisplayText(PrintTextType.SDE));
             string sde = file.SaveFSXML(file.Code(FSVersion.FSX, FileType.SDE), folder + Path.DirectorySeparatorChar, "all", FileType.SDE);
 
             Assert.DoesNotContain("<Airport", File.ReadAllText(sde));

@@ -141,6 +141,9 @@ namespace Tests
             FSMath.OffsetCoords(47, -122, 100, 100, ref latitude, ref longitude);
             Assert.Equal(47.0008998, latitude, 6);
             Assert.Equal(-121.9986828, longitude, 6);
+            FSMath.OffsetCoords(47, -122, 1000, 0, ref latitude, ref longitude);
+            Assert.Equal(47, latitude, 6);
+            Assert.Equal(-121.98683, longitude, 5);
         }
     }
 }

@@ -277,7 +277,7 @@ namespace WelnoVex.Flightsim.Common
       fDeltaRLongitude = fX / kEarthCircumference * Math.PI * 2;
       fDeltaRadians = fY / fSpherical_Polar_Meridian * Math.PI * 2;
 
-      if (fDeltaRLongitude != 0 && fDeltaRadians != 0)
+      if (fDeltaRLongitude != 0 || fDeltaRadians != 0)
       {
         m = Math.Sin(fLatR);
         r = Math.Cos(fLatR);

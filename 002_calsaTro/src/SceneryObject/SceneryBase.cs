@@ -188,7 +188,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
         {
             XmlCode _code = new XmlCode(false);
 
-            _code.Attribute("sdeName", name, false);
+            _code.Attribute("sdeName", name.Replace("&", "&amp;"), false);
 
             _code.Attribute("sdeComment", comment, true);
 
