@@ -110,7 +110,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ReportsARecordThatRunsPastTheEndAndKeepsTheOthers()
+        public void ReportsARecordThatRunsPastTheEnd()
         {
             byte[] marker = Bgl.Record(0x18, (byte)0, (byte)0, 0, 0, 0, Bgl.Ident("MM", 5), (short)0, (short)0);
             BitConverter.GetBytes(5000).CopyTo(marker, 2);
@@ -121,8 +121,7 @@ namespace Tests
             SceneryFile file = new SceneryFile(bgl, FileType.BGL);
             string log = file.Bgl2Xml(bgl + ".xml");
 
-            Assert.Contains("with size 5000 lies outside the file", log);
-            Assert.Equal(SceneryObjectType.Ndb, Assert.Single(file.Items).Type);
+            Assert.Matches("=======Error Caught========\r\n.* with size 5000 lies outside the file", log);
         }
     }
 }

@@ -529,8 +529,6 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 			{
 				onProgressEvent(0, Header.sectionCount, i, "Sections");
 				SectionPointer currentSection = SectionPointers[i];
-				try
-				{
 				if (currentSection.SectionType == SceneryElementID.Boundary ||
 						currentSection.SectionType == SceneryElementID.Geopol)
 				{
@@ -539,11 +537,6 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 				else
 				{
 					processGeneralSection(currentSection);
-				}
-				}
-				catch (InvalidDataException ex)
-				{
-					onLogEntry(0, ex.Message);
 				}
 				sectionPointers.Add(currentSection);
 			}
