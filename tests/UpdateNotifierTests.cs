@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -13,45 +14,45 @@ namespace Tests
     public class UpdateNotifierTests
     {
         [Fact]
-        public void CheckNowShowsALinePerLibrary()
+        public void CheckNowShowsALinePerLibraryAndAMissingFilesMessage()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string site = "http://127.0.0.1:" + port + "/";
-            HttpListener server = new HttpListener();
-            server.Prefixes.Add(site);
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
+            string site = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/";
             Thread serving = new Thread(() =>
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 3; i++)
                 {
-                    HttpListenerContext context = server.GetContext();
-                    byte[] body = Encoding.ASCII.GetBytes(context.Request.Url.AbsolutePath == "/new.txt" ? "2.1\r\n" + site + "download\r\n" : "1.4\r\n");
-                    context.Response.OutputStream.Write(body, 0, body.Length);
-                    context.Response.Close();
+                    using (TcpClient client = server.AcceptTcpClient())
+                    {
+                        // a request through the proxy names the whole address: "GET http://updates.example/... HTTP/1.1"
+                        StreamReader request = new StreamReader(client.GetStream());
+                        string path = request.ReadLine().Split(' ')[1];
+                        while (request.ReadLine().Length > 0) { }
+                        string body = path.EndsWith("lanlafen.txt") ? "2.1\r\n" + site + "download\r\n" : "0.1\r\n";
+                        string status = path.EndsWith("missing.txt") ? "404 Not Found" : "200 OK";
+                        byte[] response = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+                        client.GetStream().Write(response, 0, response.Length);
+                    }
                 }
             });
             serving.Start();
             IWebProxy proxy = WebRequest.DefaultWebProxy;
-            // the built-in libraries' example addresses are not reached: they go to a closed local port
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1/", true);
+            // the built-in libraries' version files are served through the proxy by the listener on 127.0.0.1
+            WebRequest.DefaultWebProxy = new WebProxy(site, true);
             try
             {
                 FSUpdateNotifier dialog = new FSUpdateNotifier();
-                dialog.AddAssembly("terrain", site + "new.txt", 1, 4);
-                dialog.AddAssembly("models", site + "same.txt", 1, 4);
+                dialog.AddAssembly("terrain", site + "missing.txt", 1, 4);
                 dialog.Show();
                 ((Button)dialog.Controls.Find("check", false).Single()).PerformClick();
                 string[] lines = dialog.Controls.OfType<RichTextBox>().Single().Text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 dialog.Close();
 
-                Assert.Equal(4, lines.Length);
-                Assert.StartsWith("norriRia 0.95: could not be checked", lines[0]);
-                Assert.StartsWith("welsaZa 0.95: could not be checked", lines[1]);
-                Assert.Equal("terrain 1.4: version 2.1 is available from " + site + "download", lines[2].Trim());
-                Assert.Equal("models 1.4: up to date", lines[3].Trim());
+                Assert.Equal(3, lines.Length);
+                Assert.Equal("norriRia 0.95: up to date", lines[0].Trim());
+                Assert.Equal("welsaZa 0.95: version 2.1 is available from " + site + "download", lines[1].Trim());
+                Assert.Equal("The remote server returned an error: (404) Not Found.", lines[2].Trim());
             }
             finally
             {

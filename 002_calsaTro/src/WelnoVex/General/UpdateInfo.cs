@@ -27,16 +27,9 @@ namespace WelnoVex.General
         {
             string current = string.Format("{0} {1}.{2}", name, major, minor);
             string[] lines;
-            try
+            using (WebClient client = new WebClient())
             {
-                using (WebClient client = new WebClient())
-                {
-                    lines = client.DownloadString(url).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                }
-            }
-            catch (Exception ex)
-            {
-                return string.Format("{0}: could not be checked ({1}){2}", current, ex.Message, Environment.NewLine);
+                lines = client.DownloadString(url).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             }
             Version newest = new Version(lines[0].Trim());
             if (newest > new Version(major, minor))
