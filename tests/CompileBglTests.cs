@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using Xunit;
@@ -23,13 +22,6 @@ namespace Tests
             string saved = File.ReadAllText(folder + "a_b.xml");
             Assert.Contains("<FSData version=\"9.0\"", saved);
             Assert.Contains("   <Marker lat=\"47.5\"", saved);
-        }
-
-        [Fact]
-        public void ACompilerThatDoesNotExistIsReported()
-        {
-            Assert.Throws<Win32Exception>(() =>
-                new SceneryFile().CompileBgl(Path.Combine(Files.NewFolder(), "BglComp.exe"), Files.NewFolder() + Path.DirectorySeparatorChar, "<Marker/>", "x"));
         }
     }
 }

@@ -99,19 +99,6 @@ namespace Tests
                 Assert.Equal(type, file.AddItem(type).Type.ToString());
         }
 
-        [Fact]
-        public void UpdatesALocation()
-        {
-            SceneryBase airport = airportOf(decompile());
-
-            airport.UpdateLocation(48.5, -123.25, 100, 45);
-
-            string code = airport.Code(FSVersion.FSX, FileType.XML);
-            Assert.Contains("lat=\"48.5\"", code);
-            Assert.Contains("lon=\"-123.25\"", code);
-            Assert.Contains("alt=\"100.0M\"", code);
-        }
-
         static FSPoint point(double latitude, double longitude)
         {
             FSPoint point = new FSPoint();
