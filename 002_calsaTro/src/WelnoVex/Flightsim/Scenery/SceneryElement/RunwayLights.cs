@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 
 using Chilkat;
 
@@ -97,12 +96,5 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
                 }
             }
         }
-
-        [Category("Lights")]
-        public EdgeLightValue Edge { get { return edge; } set { edge = value; } }
-        [Category("Lights")]
-        public RunwayLightType Center { get { return center; } set { center = value; } }
-        [Category("Lights")]
-        public bool CenterRed { get { return centerRed; } set { centerRed = value; } }
     }
 }

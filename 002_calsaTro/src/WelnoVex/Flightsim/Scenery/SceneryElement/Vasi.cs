@@ -138,9 +138,5 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
         {
             get { return location == VasiLocation.PRIMARY_RIGHT || location == VasiLocation.SECONDARY_RIGHT ? LeftRight.RIGHT : LeftRight.LEFT; }
         }
-        [Category("Description")]
-        public VasiType VasiType { get { return vasiType; } set { vasiType = value; } }
-        [Category("Description")]
-        public double Pitch { get { return pitch; } set { pitch = value; } }
     }
 }

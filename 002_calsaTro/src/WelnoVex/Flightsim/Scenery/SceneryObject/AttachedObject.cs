@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Globalization;
 
 using Chilkat;
@@ -150,12 +149,5 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 }
             }
         }
-
-        [Category("Description")]
-        public string AttachPointName { get { return attachPointName; } set { attachPointName = value; } }
-        [Category("Description")]
-        public AttachRandom Randomness { get { return randomness; } set { randomness = value; } }
-        [Category("Description")]
-        public double Probability { get { return probability; } set { probability = value; } }
     }
 }

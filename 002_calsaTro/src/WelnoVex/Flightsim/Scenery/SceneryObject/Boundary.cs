@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 
 using Chilkat;
 
@@ -214,10 +213,5 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 }
             }
         }
-
-        [Category("Description")]
-        public BoundaryType BoundaryType { get { return boundaryType; } set { boundaryType = value; } }
-        [Category("Description")]
-        public string BoundaryName { get { return boundaryName; } set { boundaryName = value; } }
     }
 }
