@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
@@ -56,6 +58,29 @@ namespace Tests
 
             Assert.Equal(format(file.Code(FSVersion.FSX, FileType.XML)), format(loaded.Code(FSVersion.FSX, FileType.XML)));
             Assert.Equal(file.Items.Select(i => i.InstanceID).OrderBy(i => i), loaded.Items.Select(i => i.InstanceID).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void ReadsTheDecimalsItWroteWhateverTheCulture()
+        {
+            string folder = Files.NewFolder();
+            decompileAll(folder);
+            Chilkat.Xml file = new Chilkat.Xml();
+            file.LoadXmlFile(Path.Combine(folder, "all.xml"));
+            Func<string> load = () => string.Concat(Enumerable.Range(0, file.NumChildren).Select(i => file.GetChild(i))
+                .Select(node => ObjectFactory.New(node.Tag, node.Tag, node, new SceneryFile()).Code(FSVersion.FSX, FileType.XML)));
+            string invariant = load();
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(invariant, load());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         static SceneryBase read(string xml)

@@ -22,16 +22,16 @@ namespace WelnoVex.Flightsim.Types
 				switch (format)
 				{
 					case "F":
-						distance = double.Parse(value.Substring(0, value.Length - 1)) / 3.28083989501312;
+						distance = double.Parse(value.Substring(0, value.Length - 1), System.Globalization.NumberFormatInfo.InvariantInfo) / 3.28083989501312;
 						break;
 					case "N":
-						distance = double.Parse(value.Substring(0, value.Length - 1)) * 1852d;
+						distance = double.Parse(value.Substring(0, value.Length - 1), System.Globalization.NumberFormatInfo.InvariantInfo) * 1852d;
 						break;
 					case "M":
-						distance = double.Parse(value.Substring(0, value.Length - 1));
+						distance = double.Parse(value.Substring(0, value.Length - 1), System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					default:
-						distance = double.Parse(value);
+						distance = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 				}
 			}

@@ -168,7 +168,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 				switch (name)
 				{
 					case "scale":
-						this.scale				= double.Parse(value);
+						this.scale				= double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "bottomTexture":
 						this.bottomTexture		= int.Parse(value);

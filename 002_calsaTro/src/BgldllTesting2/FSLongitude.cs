@@ -72,9 +72,9 @@ namespace WelnoVex.Flightsim.Types {
 				}
 				value=value.Substring(1);
 				double degrees=Convert.ToDouble(GeneralX.Common.NthField(value,
-					" ",1));
+					" ",1), System.Globalization.NumberFormatInfo.InvariantInfo);
 				double minutes=Convert.ToDouble(GeneralX.Common.NthField(value,
-					" ",2));
+					" ",2), System.Globalization.NumberFormatInfo.InvariantInfo);
 
 				longitude=sign*(degrees+(minutes/60.0));
 			}
@@ -94,7 +94,7 @@ namespace WelnoVex.Flightsim.Types {
 					if(firstChar=="E" || firstChar=="W")
 						DDM=value;
 					else 
-						Decimal=double.Parse(value);
+						Decimal=double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 				}
 			}
 		}
@@ -118,7 +118,7 @@ namespace WelnoVex.Flightsim.Types {
 				if(DefinedUnits.Coordinates==CoordinateUnits.DDM)
 					DDM=value;
 				else
-					Decimal=double.Parse(value);
+					Decimal=double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 			}
 			get {
 				if(DefinedUnits.Coordinates==CoordinateUnits.DDM)

@@ -124,7 +124,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
             markerType = (MarkerType)Enum.Parse(typeof(MarkerType), attributeValue);
             break;
           case "heading":
-            heading = double.Parse(attributeValue);
+            heading = double.Parse(attributeValue, System.Globalization.NumberFormatInfo.InvariantInfo);
             break;
           case "region":
             region.ID = attributeValue;

@@ -651,22 +651,22 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement{
             recommendedIdent.ID=value;
             break;
           case "theta":
-            theta=float.Parse(value);
+            theta=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
             break;
           case "rho":
             rho.Xml=value;
             break;
           case "trueCourse":
-            course=float.Parse(value);
+            course=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
             break;
           case "magneticCourse":
-            course=float.Parse(value);
+            course=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
             break;
           case "distance":
             distance.Xml=value;
             break;
           case "time":
-            time=float.Parse(value);
+            time=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
             break;
           case "altitudeDescriptor":
             switch(value) {

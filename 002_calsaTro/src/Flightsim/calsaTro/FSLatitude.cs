@@ -91,8 +91,8 @@ namespace WelnoVex.Flightsim.Types
 				{
 					value =  value.Substring(1,value.Length-1);
 
-					var	degrees	=	double.Parse(WelnoVex.General.Common.NthField(value, " ", 1));
-					var	minutes	=	double.Parse(WelnoVex.General.Common.NthField(value, " ", 2));
+					var	degrees	=	double.Parse(WelnoVex.General.Common.NthField(value, " ", 1), System.Globalization.NumberFormatInfo.InvariantInfo);
+					var	minutes	=	double.Parse(WelnoVex.General.Common.NthField(value, " ", 2), System.Globalization.NumberFormatInfo.InvariantInfo);
 
 
 					latitude	=	sign * (degrees + (minutes/60.0));
@@ -137,7 +137,7 @@ namespace WelnoVex.Flightsim.Types
 				if (value1 == "N" || value1 == "S")
 					DDM		=	value;
 				else
-					Decimal	=	double.Parse(value);
+					Decimal	=	double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 			}
 
 		}
@@ -186,7 +186,7 @@ namespace WelnoVex.Flightsim.Types
 				}
 				else
 				{
-					Decimal	=	double.Parse(value);
+					Decimal	=	double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 				}
 			}
 		}

@@ -157,7 +157,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 					switch(name)
 					{
 						case "scale": 
-							this.scale=Double.Parse(value); 
+							this.scale=Double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo); 
 							break;
 						case "bottomTexture": 
 							this.bottomTexture=Int32.Parse(value); 

@@ -144,7 +144,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 							this.waypointType=(Enumerations.WaypointType)Enum.Parse(typeof(Enumerations.WaypointType), value); 
 							break;
 						case "magvar": 
-							this.magVar.Degrees=Double.Parse(value); 
+							this.magVar.Degrees=Double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo); 
 							break;
 						case "waypointRegion": 
 							this.region.ID=value; 

@@ -24,13 +24,13 @@ namespace WelnoVex.Flightsim.Types
 				switch (format)
 				{
 					case "F":
-						altitude = double.Parse(value.Substring(0, value.Length - 1)) / 3.28083989501312;
+						altitude = double.Parse(value.Substring(0, value.Length - 1), System.Globalization.NumberFormatInfo.InvariantInfo) / 3.28083989501312;
 						break;
 					case "M":
-						altitude = double.Parse(value.Substring(0, value.Length - 1));
+						altitude = double.Parse(value.Substring(0, value.Length - 1), System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					default:
-						altitude = double.Parse(value);
+						altitude = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 				}
 			}

@@ -108,7 +108,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         guid = new Guid(FSConvert.ConvertOldGuid(attValue));
                         break;
                     case ("scale"):
-                        scale = double.Parse(attValue);
+                        scale = double.Parse(attValue, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     default:
                         throw (new Exception("Unknown attribute " + attName + " found"));

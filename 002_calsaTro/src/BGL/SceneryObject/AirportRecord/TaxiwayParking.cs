@@ -210,7 +210,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						break;
 
 					case "heading":
-						heading = double.Parse(v);
+						heading = double.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					
 					case "radius":
@@ -238,19 +238,19 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						break;
 					
 					case "teeOffset1":
-						teeOffset1 = float.Parse(v);
+						teeOffset1 = float.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 
 					case "teeOffset2":
-						teeOffset2 = float.Parse(v);
+						teeOffset2 = float.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 
 					case "teeOffset3":
-						teeOffset3 = float.Parse(v);
+						teeOffset3 = float.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 
 					case "teeOffset4":
-						teeOffset4 = float.Parse(v);
+						teeOffset4 = float.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 
 					default:

@@ -459,13 +459,13 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         altitude.IsAGL = FSConvert.ConvertStBool(val);
                         break;
                     case "pitch":
-                        double.TryParse(val, out pitch);
+                        double.TryParse(val, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out pitch);
                         break;
                     case "bank":
-                        double.TryParse(val, out bank);
+                        double.TryParse(val, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out bank);
                         break;
                     case "heading":
-                        double.TryParse(val, out heading);
+                        double.TryParse(val, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out heading);
                         break;
                     case "imageComplexity":
                         imageComplexity = (ImageComplexity)Enum.Parse(typeof(ImageComplexity), val, true);

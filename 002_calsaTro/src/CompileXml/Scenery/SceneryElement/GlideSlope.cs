@@ -104,7 +104,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
                         altitude.Xml = value;
                         break;
                     case "pitch":
-                        pitch = float.Parse(value);
+                        pitch = float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "range":
                         range.Xml = value;

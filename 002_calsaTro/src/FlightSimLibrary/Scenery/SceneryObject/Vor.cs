@@ -278,19 +278,19 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         altitude.Xml = v;
                         break;
                     case "heading":
-                        heading = double.Parse(v);
+                        heading = double.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "type":
                         vorType = (VorType)Enum.Parse(typeof(VorType), v);
                         break;
                     case "frequency":
-                        Frequency = double.Parse(v);
+                        Frequency = double.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "range":
                         range.Xml = v;
                         break;
                     case "magvar":
-                        magVar.Degrees = double.Parse(v);
+                        magVar.Degrees = double.Parse(v, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "region":
                         regionID.ID = v;
@@ -305,7 +305,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         end = v;
                         break;
                     case "width":
-                        double.TryParse(v, out width);
+                        double.TryParse(v, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.NumberFormatInfo.InvariantInfo, out width);
                         break;
                     default:
                         throw new Exception("Unknown attribute " + s + " found");

@@ -119,10 +119,10 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
 						weatherType = (WeatherTriggerType) Enum.Parse(typeof(WeatherTriggerType), val);
 						break;
 					case "heading":
-						heading = double.Parse(val);
+						heading = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "scalar":
-						scalar = double.Parse(val);
+						scalar = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					default:
 						throw new Exception("Unknown attribute " + att + " found");

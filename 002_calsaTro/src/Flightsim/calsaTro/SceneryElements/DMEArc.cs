@@ -111,7 +111,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
 				switch (attributeName)
 				{
                     case "radial":
-                        this.radial = float.Parse(attribute);
+                        this.radial = float.Parse(attribute, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
 
                     case "distance":

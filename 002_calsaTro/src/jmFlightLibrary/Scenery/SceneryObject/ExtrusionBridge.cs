@@ -248,7 +248,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 							instanceID=new Guid(attributeValue);
 							break;
 						case "probability":
-							probability=float.Parse (attributeValue);
+							probability=float.Parse (attributeValue, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "suppressPlatform":
 							suppressPlatform=FSConvert.ConvertStBool (attributeValue);

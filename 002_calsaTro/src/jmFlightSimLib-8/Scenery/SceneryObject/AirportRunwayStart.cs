@@ -84,7 +84,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						altitude.Xml = value;
 						break;
 					case "heading":
-						heading = double.Parse(value);
+						heading = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "type":
 						startType = (StartType)Enum.Parse(typeof(StartType), value);

@@ -200,7 +200,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 				switch (attrib)
 				{
 					case "scale":
-						scale = double.Parse(value);
+						scale = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "bottomTexture":
 						bottomTexture = int.Parse(value);

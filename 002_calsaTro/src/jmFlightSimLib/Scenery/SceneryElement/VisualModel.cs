@@ -110,7 +110,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
 					switch (attributeName)
 					{
 						case "heading" :
-							this.heading=double.Parse (attributeValue);
+							this.heading=double.Parse (attributeValue, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "imageComplexity":
 							this.imageComplexity=(ImageComplexity)Enum.Parse (typeof(ImageComplexity),attributeValue);

@@ -172,7 +172,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
 					switch (att)
 					{
 						case "scale":
-							scale = double.Parse(val);
+							scale = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "bottomTexture":
 							bottomTexture = int.Parse(val);

@@ -56,7 +56,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement {
 					text = xmlNode.GetAttributeValue(i);
 					switch(att) {
 						case "frequency":
-							frequency = double.Parse(text);
+							frequency = double.Parse(text, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "type":
 							comType = (WelnoVex.Flightsim.Enumerations.ComType)System.Enum.Parse(typeof(WelnoVex.Flightsim.Enumerations.ComType), text);

@@ -118,7 +118,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
                         spacing.Xml = val;
                         break;
                     case "pitch":
-                        pitch = double.Parse(val);
+                        pitch = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     default:
                         throw new Exception("Unknown attribute " + attribute + " found");

@@ -662,7 +662,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         break;
 
                     case "magvar":
-                        magVar.Degrees = double.Parse(attrValue);
+                        magVar.Degrees = double.Parse(attrValue, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
 
                     case "ident":
@@ -682,7 +682,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         break;
 
                     case "trafficScalar":
-                        TrafficScalar = double.Parse(attrValue);
+                        TrafficScalar = double.Parse(attrValue, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
 
                     case "airportTestRadius":

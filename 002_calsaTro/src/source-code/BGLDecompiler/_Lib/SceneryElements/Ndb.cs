@@ -159,13 +159,13 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         this.ndbType = (Enumeration.NDBType)Enum.Parse(typeof(Enumeration.NDBType), value);
                         break;
                     case "frequency":
-                        this.Frequency = double.Parse(value);
+                        this.Frequency = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "range":
                         this.range.Xml = value;
                         break;
                     case "magvar":
-                        this.magvar.Degrees = double.Parse(value);
+                        this.magvar.Degrees = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "region":
                         this.regionIdent.ID = value;

@@ -118,7 +118,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
                         this.altitude.Xml = value;
                         break;
                     case "heading":
-                        this.heading = double.Parse(value);
+                        this.heading = double.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "number":
                         this.runwayNumber = (Enumeration.RunwayNumber)Enum.Parse(typeof(Enumeration.RunwayNumber), value);

@@ -94,7 +94,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 					switch (att)
 					{
 						case "frequency":
-							frequency = double.Parse(val);
+							frequency = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "type":
 							comType = (WelnoVex.Flightsim.Enumerations.ComType) Enum.Parse(typeof(WelnoVex.Flightsim.Enumerations.ComType), val);

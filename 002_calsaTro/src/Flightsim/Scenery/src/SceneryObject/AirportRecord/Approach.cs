@@ -295,7 +295,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 							altitude.Xml = attValue;
 							break;
 						case "heading": 
-							heading = double.Parse(attValue);
+							heading = double.Parse(attValue, System.Globalization.NumberFormatInfo.InvariantInfo);
 							break;
 						case "missedAltitude":
 							missedAltitude.Xml = attValue;

@@ -129,7 +129,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						surface = (RunwaySurface) Enum.Parse(typeof(RunwaySurface), val);
 						break;
 					case "heading":
-						heading = double.Parse(val);
+						heading = double.Parse(val, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "length":
 						length.Xml = val;

@@ -451,7 +451,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						runwaySurface			= (RunwaySurface)Enum.Parse(typeof(RunwaySurface),attributeValue);
 						break;
 					case "heading":
-						heading					= double.Parse(attributeValue);
+						heading					= double.Parse(attributeValue, System.Globalization.NumberFormatInfo.InvariantInfo);
 						break;
 					case "length":
 						runwayLength.Xml		= attributeValue;

@@ -139,7 +139,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
                         longitude.Xml = attVal;
                         break;
                     case "heading":
-                        heading = double.Parse(attVal);
+                        heading = double.Parse(attVal, System.Globalization.NumberFormatInfo.InvariantInfo);
                         break;
                     case "label":
                         label = attVal;
