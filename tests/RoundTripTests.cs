@@ -103,6 +103,10 @@ namespace Tests
             Assert.Contains("patternAltitude=\"300.0M\"", runway);
             Assert.Contains("surface=\"CONCRETE\"", runway);
             Assert.Contains("primaryPattern=\"RIGHT\"", runway);
+            string hold = read("<Approach type=\"GPS\" runway=\"34\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" altitude=\"600M\" heading=\"340\" missedAltitude=\"900M\">" +
+                "<ApproachLegs><Leg type=\"HM\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" trueCourse=\"10\" time=\"1.5\"/></ApproachLegs></Approach>").Code(FSVersion.FSX, FileType.XML);
+            Assert.Contains("trueCourse=\"10\"", hold);
+            Assert.Contains("time=\"1.5\"", hold);
             Assert.Throws<ArgumentException>(() => read("<Runway surface=\"PLASTIC\"/>"));
             Exception unknown = Assert.Throws<Exception>(() => read("<Helipad colour=\"RED\"/>"));
             Assert.Equal("Unknown attribute colour found", unknown.Message);

@@ -658,6 +658,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement{
             break;
           case "trueCourse":
             course=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
+            courseType=Enumerations.CourseType.TRUE;
             break;
           case "magneticCourse":
             course=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
@@ -667,6 +668,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement{
             break;
           case "time":
             time=float.Parse(value, System.Globalization.NumberFormatInfo.InvariantInfo);
+            legBasis=Enumerations.LegBasis.TIME;
             break;
           case "altitudeDescriptor":
             switch(value) {
