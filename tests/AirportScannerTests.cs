@@ -27,11 +27,14 @@ namespace Tests
             AirportScanner scanner = new AirportScanner();
             int progress = 0;
             scanner.Progress += (sender, e) => progress++;
+            int completed = 0;
+            scanner.ProgressCompleted += (sender, e) => completed++;
             System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
             scanner.LogEntry += (sender, e) => log.Add(e.Message);
             TreeNode tree = scanner.Load(fs);
 
             Assert.Equal(2, progress);
+            Assert.Equal(1, completed);
             Assert.Equal(new[] { "KBFI", "KSEA" }, scanner.ObjectList.Select(r => r.Icao));
             TreeNode city = tree.Nodes["United States"] ?? tree.Nodes[0];
             Assert.Equal("United States", city.Text);

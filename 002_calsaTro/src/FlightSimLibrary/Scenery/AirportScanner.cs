@@ -74,6 +74,7 @@ namespace WelnoVex.Flightsim.Scenery.Scanners
                 string[] fields = objectList[j].Path.Split('¬');
                 makeTreeViewPath(tree.Nodes, fields, 0, objectList[j]);
             }
+            onProgressCompleted();
             return tree;
         }
 
