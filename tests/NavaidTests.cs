@@ -110,6 +110,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ReadsTheNavFlagOfAVor()
+        {
+            SceneryFile file = new SceneryFile(Bgl.Write(Path.Combine(Files.NewFolder(), "vor.bgl"), NavaidFile()[0]), FileType.BGL);
+            file.Decompile(DecompileType.Full);
+
+            Assert.True(((WelnoVex.Flightsim.Scenery.SceneryObject.Vor)file.Items.First(i => i.Type == SceneryObjectType.Vor)).Nav);
+        }
+
+        [Fact]
         public void ReportsARecordThatRunsPastTheEnd()
         {
             byte[] marker = Bgl.Record(0x18, (byte)0, (byte)0, 0, 0, 0, Bgl.Ident("MM", 5), (short)0, (short)0);

@@ -44,7 +44,7 @@ namespace WelnoVex.Flightsim.Types
 
     public bool NAV
     {
-      get { return !flags.Get(data, 5); }
+      get { return flags.Get(data, 5); }
       set { flags.Set(ref data, 5, value); }
     }
   }
