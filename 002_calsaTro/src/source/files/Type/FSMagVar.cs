@@ -31,7 +31,7 @@ namespace WelnoVex.Flightsim.Types
 		{
 			get 
 			{
-				if (magVar < 0) magVar += 360; 
+				if (magVar < 0) return (float) (magVar + 360);
 				return (float) magVar;
 			}
 			set 
