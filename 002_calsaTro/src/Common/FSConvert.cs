@@ -152,7 +152,7 @@ namespace WelnoVex.Flightsim.Common
         {
             StringBuilder sb = new StringBuilder();
             //Loops through the string, converting each letter to its character code, then converting that value hexidecimal
-            for (int i = 0; i < input.Length - 1; i++)
+            for (int i = 0; i < input.Length; i++)
             {
                 sb.Append(Convert.ToInt32(input[i]).ToString("X") + separator);
             }
