@@ -17,11 +17,6 @@ namespace Microsoft.VisualBasic
             return number.ToString("X");
         }
 
-        public static double Val(object expression)
-        {
-            return Val(Convert.ToString(expression, CultureInfo.InvariantCulture));
-        }
-
         /// <summary>The number at the start of the text; "&amp;H" starts a hexadecimal one.</summary>
         public static double Val(string text)
         {

@@ -162,8 +162,7 @@ namespace WelnoVex.Flightsim.Common
         static public byte[] String2ByteArray(string input)
         {
             System.Text.Encoding enc = System.Text.Encoding.ASCII;
-            byte[] bartist = enc.GetBytes(input);
-            return bartist;
+            return enc.GetBytes(input);
         }
     }
 }

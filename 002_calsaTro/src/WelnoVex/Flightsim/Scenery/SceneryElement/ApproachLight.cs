@@ -135,7 +135,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryElement
             this.reil = this.flags.Get(value, 6);
             this.touchdown = this.flags.Get(value, 7);
             //Strobe Count
-            this.strobeCount = (int)rawdata[7];
+            this.strobeCount = rawdata[7];
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
         public string ICAO { get { return icao.ID; } set { icao.ID = value; } }
 
         [Category("Description")]
-        public double TrafficScalar { get { double val = ((double)(trafficScalar) / 65535.0); return System.Math.Round(val,2); } set { trafficScalar = (int)((double)value * 65535.0); } }
+        public double TrafficScalar { get { return System.Math.Round(trafficScalar / 65535.0, 2); } set { trafficScalar = (int)(value * 65535.0); } }
 
         [Category("Description")]
         public double AirportTestRadius { get { return airportTestRadius.Value; } set { airportTestRadius.Value = value; } }
@@ -409,11 +409,11 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
             addOffset("id", 0, DataType.Word);
             RecordSize = BitConverter.ToInt32(rawdata, 2);
             addOffset("size", 2, DataType.DWord);
-            runwayCount = (int)rawdata[6];
+            runwayCount = rawdata[6];
             addOffset("runwayCount", 6, DataType.Byte);
-            comCount = (int)rawdata[7];
+            comCount = rawdata[7];
             addOffset("comCount", 7, DataType.Byte);
-            startCount = (int)rawdata[8];
+            startCount = rawdata[8];
             addOffset("startCount", 8, DataType.Byte);
             addOffset("approachCount", 9, DataType.Byte);
             Flags tFlag = new Flags();

@@ -232,7 +232,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
             pointer = pointer + 2;
 
 
-            if (texCheck == (int)Conversion.Val(183))
+            if (texCheck == 183)
             {
                 int texCount2 = BitConverter.ToInt16(rawdata, pointer);
                 textureList = new string[texCount2];

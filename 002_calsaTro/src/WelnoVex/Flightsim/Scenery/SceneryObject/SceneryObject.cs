@@ -241,22 +241,18 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 c.EmptyElement("NoZWrite");
             if (this.noZTest)
                 c.EmptyElement("NoZTest");
-            SceneryBase thisItem;
-            foreach (SceneryBase s in items)
+            foreach (SceneryBase thisItem in items)
             {
-                thisItem = (SceneryBase)s;
                 if (thisItem.Type == SceneryObjectType.BiasXYZ)
                     c.Include(thisItem.Code(compileVersion, fileType));
             }
-            foreach (SceneryBase s in items)
+            foreach (SceneryBase thisItem in items)
             {
-                thisItem = (SceneryBase)s;
                 if (thisItem.Type != SceneryObjectType.BiasXYZ && thisItem.Type != SceneryObjectType.AttachedObject)
                     c.Include(thisItem.Code(compileVersion, fileType));
             }
-            foreach (SceneryBase s in items)
+            foreach (SceneryBase thisItem in items)
             {
-                thisItem = (SceneryBase)s;
                 if (thisItem.Type == SceneryObjectType.AttachedObject)
                     c.Include(thisItem.Code(compileVersion, fileType));
             }

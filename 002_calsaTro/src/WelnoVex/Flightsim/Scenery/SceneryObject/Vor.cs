@@ -78,7 +78,6 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
         public override string Code(FSVersion compileVersion, FileType fileType)
         {
             XmlCode xml = new XmlCode(false);
-            SceneryBase item;
             if (VorType == VorType.ILS)
             {
                 xml.OpenElement("Ils");
@@ -95,9 +94,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 xml.Attribute("width", width,false);
                 xml.Attribute("name", vorName, false);
                 xml.CloseAttribute("backCourse", vorFlags.Backcourse);
-                foreach (SceneryBase s in items)
+                foreach (SceneryBase item in items)
                 {
-                    item = (SceneryBase)s;
                     xml.Include(item.Code(compileVersion, fileType));
                 }
                 xml.CloseElement("Ils");
@@ -118,9 +116,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 xml.Attribute("region", regionID.ID, true);
                 xml.Attribute("ident", ident.ID,false);
                 xml.CloseAttribute("name", vorName);
-                foreach (SceneryBase s in items)
+                foreach (SceneryBase item in items)
                 {
-                    item = (SceneryBase)s;
                     xml.Include(item.Code(compileVersion, fileType));
                 }
                 xml.CloseElement("Vor");
@@ -205,7 +202,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                         pointer += subSize -6;
                         break;
                     case 0x0019: //name
-                        vorName = BitConverter.ToString(rawdata, pointer, (int)(subSize - 6));
+                        vorName = BitConverter.ToString(rawdata, pointer, subSize - 6);
                         vorName = FSConvert.ConvertBitString(vorName, true);
                         addOffset("nameId", pointer - 6, DataType.Word);
                         addOffset("nameSize", pointer - 4, DataType.DWord);
@@ -322,14 +319,14 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
                 switch (child.Tag)
                 {
                     case "Dme":
-                        vor = SceneryFile.ObjectFactory.New("DME", child.Tag, child,(SceneryBase)this);
+                        vor = SceneryFile.ObjectFactory.New("DME", child.Tag, child, this);
                         break;
                     case "VisualModel":
-                        vor = SceneryFile.ObjectFactory.New("VisualModel", child.Tag, child, (SceneryBase)this);
+                        vor = SceneryFile.ObjectFactory.New("VisualModel", child.Tag, child, this);
                         break;
                
                     case "GlideSlope":
-                        vor = SceneryFile.ObjectFactory.New("GlideSlope", child.Tag, child, (SceneryBase)this);
+                        vor = SceneryFile.ObjectFactory.New("GlideSlope", child.Tag, child, this);
                         break;
                     default:
                         throw new Exception("Unexpected Type: " + child.Tag + " Encountered");
