@@ -50,8 +50,8 @@ namespace Tests
                 dialog.Close();
 
                 Assert.Equal(3, lines.Length);
-                Assert.Equal("norriRia 0.95: up to date", lines[0].Trim());
-                Assert.Equal("welsaZa 0.95: version 2.1 is available from " + site + "download", lines[1].Trim());
+                Assert.Equal("WelnoVex.Flightsim 0.95: up to date", lines[0].Trim());
+                Assert.Equal("WelnoVex.General 0.95: version 2.1 is available from " + site + "download", lines[1].Trim());
                 Assert.Equal("The remote server returned an error: (404) Not Found.", lines[2].Trim());
             }
             finally

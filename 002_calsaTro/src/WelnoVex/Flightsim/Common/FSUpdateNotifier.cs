@@ -130,10 +130,10 @@ namespace WelnoVex.Flightsim.Common
         {
             General.UpdateInfo ux;
 
-            ux = new General.UpdateInfo("norriRia", "http://updates.example/updater_files/scenery_lib.txt", FlightsimLibVersion.MajorVersion, FlightsimLibVersion.MinorVersion);
+            ux = new General.UpdateInfo("WelnoVex.Flightsim", "http://updates.example/updater_files/scenery_lib.txt", FlightsimLibVersion.MajorVersion, FlightsimLibVersion.MinorVersion);
             items.Add(ux);
 
-            ux = new General.UpdateInfo("welsaZa", "http://updates.example/updater_files/lanlafen.txt", General.CommonLibVersion.MajorVersion, General.CommonLibVersion.MinorVersion);
+            ux = new General.UpdateInfo("WelnoVex.General", "http://updates.example/updater_files/lanlafen.txt", General.CommonLibVersion.MajorVersion, General.CommonLibVersion.MinorVersion);
             items.Add(ux);
         }
 
