@@ -13,7 +13,7 @@ namespace WelnoVex.Flightsim.Common
         private Button check;
         private Button close;
         private RichTextBox updateStatus;
-        private TextBox textBox1;
+        private TextBox instructions;
 
         List<General.UpdateInfo> items = new List<General.UpdateInfo>();
 
@@ -38,7 +38,7 @@ namespace WelnoVex.Flightsim.Common
             this.check = new Button();
             this.close = new Button();
             this.updateStatus = new RichTextBox();
-            this.textBox1 = new TextBox();
+            this.instructions = new TextBox();
             this.SuspendLayout();
             // 
             // check
@@ -74,18 +74,18 @@ namespace WelnoVex.Flightsim.Common
             this.updateStatus.Text = "";
             this.updateStatus.LinkClicked += new LinkClickedEventHandler(updateStatus_LinkClicked);
             // 
-            // textBox1
+            // instructions
             // 
-            this.textBox1.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.textBox1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.textBox1.Location = new System.Drawing.Point(12, 14);
-            this.textBox1.Multiline = true;
-            this.textBox1.Name = "textBox1";
-            this.textBox1.ReadOnly = true;
-            this.textBox1.Size = new System.Drawing.Size(313, 33);
-            this.textBox1.TabIndex = 3;
-            this.textBox1.Text = "Make sure you have a live internet connection and then click Check Now";
-            this.textBox1.TextAlign = HorizontalAlignment.Center;
+            this.instructions.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.instructions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.instructions.Location = new System.Drawing.Point(12, 14);
+            this.instructions.Multiline = true;
+            this.instructions.Name = "instructions";
+            this.instructions.ReadOnly = true;
+            this.instructions.Size = new System.Drawing.Size(313, 33);
+            this.instructions.TabIndex = 3;
+            this.instructions.Text = "Make sure you have a live internet connection and then click Check Now";
+            this.instructions.TextAlign = HorizontalAlignment.Center;
             // 
             // FSUpdateNotifier
             // 
@@ -93,7 +93,7 @@ namespace WelnoVex.Flightsim.Common
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(441, 229);
             this.ControlBox = false;
-            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.instructions);
             this.Controls.Add(this.updateStatus);
             this.Controls.Add(this.close);
             this.Controls.Add(this.check);

@@ -799,7 +799,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 		private void processGeneralSection(SectionPointer currentSection)
 		{
 			int i = currentSection.sectionOffset;
-			int temp = i;
+			int expectedOffset = i;
 			string warning = ".";
 
 			for (int j = 0; j < currentSection.subSectionCount; j++)
@@ -810,7 +810,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 				currentSubSection.sectionOffset = BitConverter.ToInt32(rawData, i + 8);
 				currentSubSection.sectionSize = BitConverter.ToInt32(rawData, i + 12);
 
-				if (temp != currentSubSection.sectionOffset && j != 0) warning = "X";
+				if (expectedOffset != currentSubSection.sectionOffset && j != 0) warning = "X";
 				else warning = ".";
 
 				StringBuilder data = new StringBuilder(warning + currentSubSection.sectionOffset.Pad(-10, " "));
@@ -819,7 +819,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 				data.Append(" ... " + currentSection.SectionType.ToString());
 				onLogEntry(1, data.ToString());
 
-				temp = currentSubSection.sectionOffset + currentSubSection.sectionSize;
+				expectedOffset = currentSubSection.sectionOffset + currentSubSection.sectionSize;
 				i += 16;
 				int p2 = currentSubSection.sectionOffset;
 				processSelectedSection(currentSection, currentSubSection, ref p2);

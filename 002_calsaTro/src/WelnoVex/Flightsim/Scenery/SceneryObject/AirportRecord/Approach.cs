@@ -211,8 +211,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 		
 		private int analyzeTransitions(byte[] rawdata, int localPointer, int subRecordSize)
 		{
-			SceneryBase test = ObjectFactory.New(SceneryObjectType.Transition, "", ByteArray.Get(rawdata, localPointer, subRecordSize), this.offset + localPointer, this);
-			items.Add(test);
+			items.Add(ObjectFactory.New(SceneryObjectType.Transition, "", ByteArray.Get(rawdata, localPointer, subRecordSize), this.offset + localPointer, this));
 			localPointer += subRecordSize;
 			return localPointer;
 		}
