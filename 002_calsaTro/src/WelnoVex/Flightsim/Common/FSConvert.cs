@@ -35,8 +35,7 @@ namespace WelnoVex.Flightsim.Common
         /// <returns><code>Double</code> as Radians</returns>
         static public double DegreesToRadians(double degrees)
         {
-            double result = (System.Math.PI / 180) * degrees;
-            return result;
+            return (System.Math.PI / 180) * degrees;
         }
 
         /// <summary>
@@ -46,8 +45,7 @@ namespace WelnoVex.Flightsim.Common
         /// <returns></returns>
         static public double RadiansToDegrees(double radians)
         {
-            double result = (180 / System.Math.PI) * radians;
-            return result;
+            return (180 / System.Math.PI) * radians;
         }
 
         /// <summary>

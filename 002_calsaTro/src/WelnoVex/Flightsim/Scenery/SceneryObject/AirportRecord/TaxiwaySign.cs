@@ -187,7 +187,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 
         private double convertBiasLon(double latitude, double longitude, double biasLon)
         {
-            double latRad = latitude * 0.017453292519943295;
+            double latRad = FSConvert.DegreesToRadians(latitude);
 
             double lonIncrement = (biasLon * 90 / 40000700);
             return longitude + (lonIncrement / Math.Cos(latRad));
