@@ -15,15 +15,15 @@ namespace ReadXML
         {
             switch (args.Length)
             {
-                case (0):
+                case 0:
                     Console.WriteLine("No Input File Specified");
                     break;
-                case (1):
+                case 1:
                     inFile = args[0];
                     outFile = args[0] + ".xml";
                     processFile();
                     break;
-                case (2):
+                case 2:
                     inFile = args[0];
                     outFile = args[1];
                     processFile();
@@ -39,8 +39,7 @@ namespace ReadXML
             {
                 Console.WriteLine("Decompiling.....");
                 sceneryFile = new SceneryFile(inFile, FileType.BGL);
-                string x = sceneryFile.Bgl2Xml(outFile);
-                Console.Write(x);
+                Console.Write(sceneryFile.Bgl2Xml(outFile));
                
             }
             catch (Exception)
