@@ -81,7 +81,7 @@ namespace WelnoVex.Flightsim.Types {
 		}
 		public int Bgl {
 			set {
-				longitude=value* 360.0 / 805306368.0-180.0;
+				longitude=value*360.0/805306368.0-180.0;
 			}
 		}
 		public string Xml {
@@ -102,7 +102,7 @@ namespace WelnoVex.Flightsim.Types {
 				return (long)(longitude/360.0*(Math.Pow(65536.0,4.0)));
 			}
 			set {
-				longitude=(value*360.0/(Math.Pow(65536.0,4.0)));
+				longitude=value*360.0/Math.Pow(65536.0,4.0);
 			}
 		}
 
