@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using Xunit;
 
@@ -22,6 +24,21 @@ namespace Tests
             string saved = File.ReadAllText(folder + "a_b.xml");
             Assert.Contains("<FSData version=\"9.0\"", saved);
             Assert.Contains("   <Marker lat=\"47.5\"", saved);
+        }
+
+        [Fact]
+        public void ReturnsWhenTheCompilerWritesMoreErrorsThanAPipeHolds()
+        {
+            string folder = Files.NewFolder() + Path.DirectorySeparatorChar;
+            string noisy = folder + "noisy.sh";
+            File.WriteAllText(noisy, "#!/bin/sh\nyes 'error: element not valid' | head -c 300000 >&2\necho compiled\n");
+            Process.Start("chmod", "+x " + noisy).WaitForExit();
+
+            Task<string> compiling = Task.Run(() => new SceneryFile().CompileBgl(noisy, folder, "<Marker lat=\"47.5\" lon=\"-122.3\" alt=\"0.0M\" type=\"OUTER\" heading=\"0\" ident=\"OM\"/>", "m"));
+
+            Assert.True(compiling.Wait(30000), "the compile never returned");
+            Assert.Contains("compiled", compiling.Result);
+            Assert.Contains("error: element not valid", compiling.Result);
         }
     }
 }

@@ -30,9 +30,10 @@ namespace WelnoVex.Flightsim.Common
 			//get the output
 			StreamReader output		= p.StandardOutput;
 			StreamReader outerror	= p.StandardError;
+			System.Threading.Tasks.Task<string> errors = outerror.ReadToEndAsync();	// read alongside the output, so that neither pipe fills
 			String outstr			= "WelnoVex Scenery Design Engine Compiling\r\n";
 			outstr += "Using FSX BglComp....\r\n\r\n";
-			outstr += output.ReadToEnd() + "\r\n\r\n" + outerror.ReadToEnd();
+			outstr += output.ReadToEnd() + "\r\n\r\n" + errors.Result;
 			outstr += "\r\n";
 
 			output.Close();
