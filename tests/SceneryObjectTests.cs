@@ -142,5 +142,22 @@ namespace Tests
             Assert.Contains("Unknown Object Extracted", log);
             Assert.Equal(SceneryObjectType.Ndb, Assert.Single(file.Items).Type);
         }
+
+        [Fact]
+        public void LogsAnUnknownRecordItCannotRead()
+        {
+            string bgl = Bgl.Write(Path.Combine(Files.NewFolder(), "short.bgl"),
+                Bgl.General(0x17, 1, Records.Ndb("BF", "", "BOEING")),
+                Bgl.General(0x2F, 2, Bgl.Record(0x2F, 1, 2, 3)));
+            SceneryFile file = new SceneryFile(bgl, FileType.BGL);
+            System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+            file.LogEntry += (sender, e) => log.Add(e.Message);
+
+            file.Decompile(DecompileType.Full);
+
+            Assert.Contains("Unknown Object Extracted", log);
+            Assert.Contains(log, message => message.StartsWith("Unknown Object at ") && message.Contains(" not extracted: "));
+            Assert.Equal(SceneryObjectType.Ndb, Assert.Single(file.Items).Type);
+        }
     }
 }

@@ -1116,8 +1116,9 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 				onLogEntry(2, "Unknown Object Extracted");
 				return pointer;
 			}
-			catch
+			catch (Exception ex)
 			{
+				onLogEntry(0, "Unknown Object at " + pointer + " not extracted: " + ex.Message);
 				return pointer;
 			}
 		}
