@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
@@ -81,6 +82,25 @@ namespace Tests
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void DoesNotDecodeAnXmlFileTheSchemaRejects()
+        {
+            string xml = Path.Combine(Files.NewFolder(), "noversion.xml");
+            File.WriteAllText(xml, "<FSData><Marker lat=\"47.5\" lon=\"-122.3\" alt=\"0.0M\" type=\"OUTER\" heading=\"0\" ident=\"OM\"/></FSData>");
+            SceneryFile file = new SceneryFile(xml, FileType.XML);
+            // DecodeXmlFile shows its errors in a message box: close whatever it shows
+            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (sender, e) => { foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) { shown.Add(form.GetType().Name); form.Close(); } };
+            closer.Start();
+
+            file.DecodeXmlFile(xml, schema);
+            closer.Stop();
+
+            Assert.Equal(new[] { "MessageBoxForm" }, shown);
+            Assert.Empty(file.Items);
         }
 
         static SceneryBase read(string xml)

@@ -267,6 +267,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 			{
 				XmlValidator xmlValidator = new XmlValidator(xsdName);
 				ArrayList errors = xmlValidator.Validate(filename);
+				if (fileType == FileType.XML && errors.Count > 0)	// a zipped SDE file holds no elements to validate
+					throw new Exception("The file does not match the schema:\r\n" + string.Join("\r\n", errors.ToArray()));
 
 				if (xmlNode.Tag != "FSData")
 					throw new Exception("This is not a Scenery File!");
