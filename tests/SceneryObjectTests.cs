@@ -159,5 +159,26 @@ namespace Tests
             Assert.Contains(log, message => message.StartsWith("Unknown Object at ") && message.Contains(" not extracted: "));
             Assert.Equal(SceneryObjectType.Ndb, Assert.Single(file.Items).Type);
         }
+
+        [Fact]
+        public void ADisposedFileLogsNoErrorOfTheNextFile()
+        {
+            string folder = Files.NewFolder();
+            SceneryFile first = new SceneryFile(Bgl.Write(Path.Combine(folder, "first.bgl"), Bgl.General(0x17, 1, Records.Ndb("BF", "", "BOEING"))), FileType.BGL);
+            System.Collections.Generic.List<string> firstLog = new System.Collections.Generic.List<string>();
+            first.LogEntry += (sender, e) => firstLog.Add(e.Message);
+            first.Decompile(DecompileType.Full);
+            first.Dispose();
+            // an unknown record whose size runs past the end of the file
+            SceneryFile next = new SceneryFile(Bgl.Write(Path.Combine(folder, "next.bgl"),
+                Bgl.General(0x17, 1, Records.Ndb("BF", "", "BOEING")), Bgl.General(0x2F, 1, Bgl.Bytes((short)0x2F, 5000, 1, 2))), FileType.BGL);
+            System.Collections.Generic.List<string> nextLog = new System.Collections.Generic.List<string>();
+            next.LogEntry += (sender, e) => nextLog.Add(e.Message);
+
+            next.Decompile(DecompileType.Full);
+
+            Assert.Contains(nextLog, message => message.Contains("lies outside"));
+            Assert.DoesNotContain(firstLog, message => message.Contains("lies outside"));
+        }
     }
 }

@@ -246,6 +246,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 					addedAirportData = null;
 					nameLists = null;
 					signs = null;
+					ByteArray.RawDataError -= new DecompileLogHandler(byteArray_Error);
 				}
 			}
 			base.dispose(disposing);
