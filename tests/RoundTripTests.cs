@@ -113,9 +113,10 @@ namespace Tests
         [Fact]
         public void ReadsUnitsAndEnumerationsAndRejectsUnknownAttributes()
         {
-            string runway = read("<Runway lat=\"47.5\" lon=\"-122.3\" alt=\"100F\" surface=\"CONCRETE\" heading=\"340\" length=\"10000F\" width=\"0.05N\" " +
+            SceneryBase runway34 = read("<Runway lat=\"47.5\" lon=\"-122.3\" alt=\"100F\" surface=\"CONCRETE\" heading=\"340\" length=\"10000F\" width=\"0.05N\" " +
                 "number=\"34\" designator=\"LEFT\" patternAltitude=\"300M\" primaryTakeoff=\"YES\" primaryLanding=\"YES\" primaryPattern=\"RIGHT\" " +
-                "secondaryTakeoff=\"YES\" secondaryLanding=\"YES\" secondaryPattern=\"LEFT\"/>").Code(FSVersion.FSX, FileType.XML);
+                "secondaryTakeoff=\"YES\" secondaryLanding=\"YES\" secondaryPattern=\"LEFT\"/>");
+            string runway = runway34.Code(FSVersion.FSX, FileType.XML);
 
             Assert.Contains("alt=\"30.48M\"", runway);
             Assert.Contains("length=\"3048.0M\"", runway);
@@ -123,6 +124,8 @@ namespace Tests
             Assert.Contains("patternAltitude=\"300.0M\"", runway);
             Assert.Contains("surface=\"CONCRETE\"", runway);
             Assert.Contains("primaryPattern=\"RIGHT\"", runway);
+            Assert.Equal("16R", ((WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord.Runway)runway34).SecondaryRunwayID);
+            Assert.Equal("SOUTH", ((WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord.Runway)read("<Runway number=\"NORTH\"/>")).SecondaryRunwayID);
             string hold = read("<Approach type=\"GPS\" runway=\"34\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" altitude=\"600M\" heading=\"340\" missedAltitude=\"900M\">" +
                 "<ApproachLegs><Leg type=\"HM\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" trueCourse=\"10\" time=\"1.5\"/></ApproachLegs></Approach>").Code(FSVersion.FSX, FileType.XML);
             Assert.Contains("trueCourse=\"10\"", hold);

@@ -461,9 +461,21 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
 						break;
 					case "number":
 						primaryRunwayNumber		= (RunwayNumber)Enum.Parse(typeof(RunwayNumber),attributeValue);
+						// the other end: 18 on from the number, or the opposite compass point
+						if ((int)primaryRunwayNumber < 37)
+							secondaryRunwayNumber	= (RunwayNumber)(((int)primaryRunwayNumber + 17) % 36 + 1);
+						else if ((int)primaryRunwayNumber < 45)
+							secondaryRunwayNumber	= new RunwayNumber[] {RunwayNumber.SOUTH, RunwayNumber.SOUTHWEST, RunwayNumber.WEST, RunwayNumber.EAST,
+								RunwayNumber.NORTH, RunwayNumber.SOUTHEAST, RunwayNumber.NORTHWEST, RunwayNumber.NORTHEAST}[(int)primaryRunwayNumber - 37];
 						break;
 					case "designator":
 						primaryRunwayDesignator	= (RunwayDesignator)Enum.Parse(typeof(RunwayDesignator),attributeValue);
+						// the other end of a left runway is the right one, and the other way round
+						secondaryRunwayDesignator	= primaryRunwayDesignator;
+						if (primaryRunwayDesignator == RunwayDesignator.LEFT || primaryRunwayDesignator == RunwayDesignator.L)
+							secondaryRunwayDesignator	= primaryRunwayDesignator + 1;
+						if (primaryRunwayDesignator == RunwayDesignator.RIGHT || primaryRunwayDesignator == RunwayDesignator.R)
+							secondaryRunwayDesignator	= primaryRunwayDesignator - 1;
 						break;
 					case "primaryDesignator":
 						primaryRunwayDesignator	= (RunwayDesignator)Enum.Parse(typeof(RunwayDesignator),attributeValue);
