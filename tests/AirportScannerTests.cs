@@ -42,6 +42,11 @@ namespace Tests
             Assert.Equal("Seattle", city.Nodes[0].Nodes[0].Text);
             Assert.Equal(new[] { "KBFI - Boeing Field", "KSEA - Seattle Tacoma" }, city.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Contains(Path.Combine(fs, "addon scenery", "Boeing", "scenery", "boeing.bgl"), log);
+
+            // a second Load scans afresh
+            tree = scanner.Load(fs);
+            Assert.Equal(new[] { "KBFI", "KSEA" }, scanner.ObjectList.Select(r => r.Icao));
+            Assert.Equal(new[] { "KBFI - Boeing Field", "KSEA - Seattle Tacoma" }, tree.Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
 
         [Fact]

@@ -32,6 +32,8 @@ namespace WelnoVex.Flightsim.Scenery.Scanners
         public TreeNode Load(string fsPath)
         {
             log = "";
+            objectList.Clear();
+            tree.Nodes.Clear();
 
             SearchOption searchOption = SearchOption.AllDirectories;
             onLogEntry(0, "Starting Default Scenery");
