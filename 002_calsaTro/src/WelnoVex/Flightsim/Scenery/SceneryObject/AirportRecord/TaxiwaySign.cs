@@ -68,9 +68,9 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
             xmlOutput.Attribute("lat", latitude.Value, false);
             xmlOutput.Attribute("lon", longitude.Value, false);
             xmlOutput.Attribute("heading", heading, false);
-            label = label.Replace("<","&lt;");
-            label = label.Replace(">","&gt;");
-            xmlOutput.Attribute("label", label, false);
+            string xmlLabel = label.Replace("<","&lt;");
+            xmlLabel = xmlLabel.Replace(">","&gt;");
+            xmlOutput.Attribute("label", xmlLabel, false);
             xmlOutput.Attribute("size", size.ToString(), false);
             xmlOutput.CloseElement("justification", justification.ToString());
 
