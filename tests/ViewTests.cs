@@ -67,6 +67,7 @@ namespace Tests
             Assert.Equal(items, tree.Nodes.Count);
             Assert.Equal(items, file.Items.Count);
             Assert.Equal("ExclusionRectangle", ((SceneryBase)tree.Nodes[0].Tag).Type.ToString());
+            Assert.Equal(string.Empty, file.ParentName);
         }
 
         [Fact]

@@ -602,7 +602,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject
         [Category("Object")]
         public string ParentName
         {
-            get { return parent.Name; }
+            get { return parent == null ? string.Empty : parent.Name; }
         }
 
         #endregion
