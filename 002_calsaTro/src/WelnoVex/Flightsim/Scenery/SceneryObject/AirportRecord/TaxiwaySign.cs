@@ -181,7 +181,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
             // +ve biasLon moves to east, -ve moves to moves to west
 
             // First calculate the Latitude
-            double latIncrement = biasLat * 90 / 40000700;
+            double latIncrement = biasLat * 360 / 40000700;
             return latitude + latIncrement;
         }
 
@@ -189,7 +189,7 @@ namespace WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord
         {
             double latRad = FSConvert.DegreesToRadians(latitude);
 
-            double lonIncrement = (biasLon * 90 / 40000700);
+            double lonIncrement = (biasLon * 360 / 40000700);
             return longitude + (lonIncrement / Math.Cos(latRad));
         }
         
