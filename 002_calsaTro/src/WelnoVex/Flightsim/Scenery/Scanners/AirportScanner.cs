@@ -130,8 +130,8 @@ namespace WelnoVex.Flightsim.Scenery.Scanners
             e.Minimum = minimum;
             e.Maximum = maximum;
             e.Value = value;
-            if (value < minimum) value = minimum;
-            if (value > maximum) value = maximum;
+            if (value < minimum) e.Value = minimum;
+            if (value > maximum) e.Value = maximum;
             e.Status = status;
             if (Progress != null)
             {

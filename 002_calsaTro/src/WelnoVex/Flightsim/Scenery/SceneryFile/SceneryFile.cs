@@ -178,8 +178,8 @@ namespace WelnoVex.Flightsim.Scenery.SceneryFile
 			e.Maximum = maximum;
 			e.Value = value;
 
-			if (value < minimum) value = minimum;
-			if (value > maximum) value = maximum;
+			if (value < minimum) e.Value = minimum;
+			if (value > maximum) e.Value = maximum;
 			e.Status = status;
 
 			if (Progress != null)
