@@ -27,7 +27,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ReturnsWhenTheCompilerWritesMoreErrorsThanAPipeHolds()
+        public async Task ReturnsWhenTheCompilerWritesMoreErrorsThanAPipeHolds()
         {
             string folder = Files.NewFolder() + Path.DirectorySeparatorChar;
             string noisy = folder + "noisy.sh";
@@ -36,9 +36,10 @@ namespace Tests
 
             Task<string> compiling = Task.Run(() => new SceneryFile().CompileBgl(noisy, folder, "<Marker lat=\"47.5\" lon=\"-122.3\" alt=\"0.0M\" type=\"OUTER\" heading=\"0\" ident=\"OM\"/>", "m"));
 
-            Assert.True(compiling.Wait(30000), "the compile never returned");
-            Assert.Contains("compiled", compiling.Result);
-            Assert.Contains("error: element not valid", compiling.Result);
+            Assert.Same(compiling, await Task.WhenAny(compiling, Task.Delay(30000)));
+            string output = await compiling;
+            Assert.Contains("compiled", output);
+            Assert.Contains("error: element not valid", output);
         }
     }
 }
