@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
+using WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord;
 using Xunit;
 
 namespace Tests
@@ -171,16 +172,14 @@ namespace Tests
         {
             string folder = Files.NewFolder();
             string bgl = Bgl.Write(Path.Combine(folder, "sign.bgl"),
-                Bgl.General(0x03, 1, Records.Airport(0x3C, "KSEA", 47.449, -122.309, 0, Bgl.Record(0x1A, (short)2,
-                    Bgl.Bytes((byte)1, (byte)0, (short)0, Bgl.Longitude(-122.300), Bgl.Latitude(47.440)),
-                    Bgl.Bytes((byte)1, (byte)0, (short)0, Bgl.Longitude(-122.290), Bgl.Latitude(47.450))))),
+                Bgl.General(0x03, 1, FullAirport()),
                 Bgl.General(0x25, 1, Records.TaxiSigns(47.445, -122.295, "l<A>")));
             SceneryFile file = new SceneryFile(bgl, FileType.BGL);
 
             file.Bgl2Xml(Path.Combine(folder, "sign.xml"));
 
             Assert.Equal("l<A>", (string)XDocument.Load(Path.Combine(folder, "sign.xml")).Root.Element("Airport").Element("TaxiwaySign").Attribute("label"));
-            Assert.Equal("l<A>", ((WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord.TaxiwaySign)Assert.Single(file.Items[0].List(SceneryObjectType.TaxiwaySigns)[0].Items)).Label);
+            Assert.Equal("l<A>", ((TaxiwaySign)Assert.Single(file.Items[0].List(SceneryObjectType.TaxiwaySigns)[0].Items)).Label);
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using WelnoVex.Flightsim.Enumerations;
 using WelnoVex.Flightsim.Scenery.SceneryFile;
 using WelnoVex.Flightsim.Scenery.SceneryObject;
+using WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord;
 using Xunit;
 
 namespace Tests
@@ -124,8 +125,8 @@ namespace Tests
             Assert.Contains("patternAltitude=\"300.0M\"", runway);
             Assert.Contains("surface=\"CONCRETE\"", runway);
             Assert.Contains("primaryPattern=\"RIGHT\"", runway);
-            Assert.Equal("16R", ((WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord.Runway)runway34).SecondaryRunwayID);
-            Assert.Equal("SOUTH", ((WelnoVex.Flightsim.Scenery.SceneryObject.AirportRecord.Runway)read("<Runway number=\"NORTH\"/>")).SecondaryRunwayID);
+            Assert.Equal("16R", ((Runway)runway34).SecondaryRunwayID);
+            Assert.Equal("SOUTH", ((Runway)read("<Runway number=\"NORTH\"/>")).SecondaryRunwayID);
             string hold = read("<Approach type=\"GPS\" runway=\"34\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" altitude=\"600M\" heading=\"340\" missedAltitude=\"900M\">" +
                 "<ApproachLegs><Leg type=\"HM\" fixType=\"WAYPOINT\" fixRegion=\"K1\" fixIdent=\"HUMPP\" trueCourse=\"10\" time=\"1.5\"/></ApproachLegs></Approach>").Code(FSVersion.FSX, FileType.XML);
             Assert.Contains("trueCourse=\"10\"", hold);

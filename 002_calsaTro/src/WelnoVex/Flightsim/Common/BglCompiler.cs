@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace WelnoVex.Flightsim.Common
 {
@@ -30,7 +31,7 @@ namespace WelnoVex.Flightsim.Common
 			//get the output
 			StreamReader output		= p.StandardOutput;
 			StreamReader outerror	= p.StandardError;
-			System.Threading.Tasks.Task<string> errors = outerror.ReadToEndAsync();	// read alongside the output, so that neither pipe fills
+			Task<string> errors		= outerror.ReadToEndAsync();	// read alongside the output, so that neither pipe fills
 			String outstr			= "WelnoVex Scenery Design Engine Compiling\r\n";
 			outstr += "Using FSX BglComp....\r\n\r\n";
 			outstr += output.ReadToEnd() + "\r\n\r\n" + errors.Result;
